@@ -325,12 +325,4 @@ namespace GSyncCalendar {
         }
     }
 
-    public class googlelink{
-    
-        public googlelink(){
-
-        }
-
-        }
-
 }
