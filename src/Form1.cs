@@ -2335,6 +2335,7 @@ namespace GSyncCalendar
         {
             if (Text.Equals("repaint"))
             {
+                setcheck();
                 paint();
                 if (Visible)
                 {

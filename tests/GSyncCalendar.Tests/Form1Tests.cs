@@ -1,0 +1,59 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using GSyncCalendar;
+using Xunit;
+
+namespace GSyncCalendar.Tests
+{
+    public class Form1Tests
+    {
+        [Fact]
+        public void MonthFileEventIsDrawnInItsCalendarColourAndSurvivesExit()
+        {
+            Helper.Reset();
+            Helper.AddCalendar("cal1", "仕事", Color.Red.ToArgb().ToString());
+            string day = Helper.ThisMonth + "10";
+            datadetail ad = new datadetail(Util.GetDataPath(Helper.ThisMonth + ".txt"));
+            clsDate cd = Helper.NewEvent("e1", "会議会議会議", day, "1000", "1100");
+            ad.update(cd.getStrs(), cd.getStr());
+            ad.save();
+
+            Form1 f1 = new Form1();
+            f1.Show();
+            Assert.Equal("GSyncCalendar Ver.4.2.2", f1.Text);
+            f1.paint2();
+            int[] xy = (int[])((Hashtable)Helper.Get(f1, "htIntXY"))[day];
+            Bitmap img = (Bitmap)((PictureBox)Helper.Get(f1, "pictureBox1")).Image;
+            bool red = false;
+            for (int x = xy[0]; x < xy[0] + 60; x++)
+            {
+                for (int y = xy[1]; y < xy[1] + 15; y++)
+                {
+                    Color c = img.GetPixel(x, y);
+                    red |= c.R > 150 && c.G < 100 && c.B < 100;
+                }
+            }
+            Assert.True(red);
+            f1.Close();
+
+            Form1 f2 = new Form1();
+            Assert.Equal(cd.getStrs(), ((clsDates)Helper.Main(f2)["aryData_MainData"]).get("e1").getStrs());
+            f2.Dispose();
+        }
+
+        [Fact]
+        public void NavigationMovesTheShownMonth()
+        {
+            Helper.Reset();
+            Form1 f1 = new Form1();
+            f1.Show();
+            f1.setDtm(false, 1);
+            Assert.Equal(DateTime.Now.AddMonths(1).ToString("yyyyMM"), ((DateTime)Helper.Get(f1, "Dtm_Add7")).ToString("yyyyMM"));
+            f1.setDtm(true, -1);
+            Assert.Equal(DateTime.Now.AddMonths(-11).ToString("yyyyMM"), ((DateTime)Helper.Get(f1, "Dtm_Add7")).ToString("yyyyMM"));
+            f1.Dispose();
+        }
+    }
+}

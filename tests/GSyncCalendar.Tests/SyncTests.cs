@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using GSyncCalendar;
+using Xunit;
+
+namespace GSyncCalendar.Tests
+{
+    public class SyncTests
+    {
+        const string Store = @"{ ""calendars"": [
+ { ""id"": ""cal1"", ""summary"": ""仕事"", ""accessRole"": ""owner"", ""events"": [
+   { ""id"": ""ev1"", ""summary"": ""打ち合わせ"", ""location"": ""会議室"", ""description"": ""資料"",
+     ""start"": { ""dateTime"": ""2026-12-08T10:00:00+09:00"" }, ""end"": { ""dateTime"": ""2026-12-08T11:30:00+09:00"" } },
+   { ""id"": ""ev2"", ""summary"": ""出張"", ""start"": { ""date"": ""2026-12-16"" }, ""end"": { ""date"": ""2026-12-18"" } } ] },
+ { ""id"": ""hol#1"", ""summary"": ""祝日"", ""accessRole"": ""reader"", ""events"": [
+   { ""id"": ""h1"", ""summary"": ""休み"", ""start"": { ""date"": ""2026-12-20"" }, ""end"": { ""date"": ""2026-12-21"" } } ] } ] }";
+
+        static Form1 start(Server server)
+        {
+            Helper.Reset();
+            Form1 f1 = new Form1();
+            ((Ini)Helper.Main(f1)["ini"]).ht["BaseUri"] = server.uri;
+            f1.threadread(Helper.ThisMonth);
+            return f1;
+        }
+
+        [Fact]
+        public void ReceiveMapsEventsAndCalendars()
+        {
+            using (Server server = new Server(Store))
+            {
+                Form1 f1 = start(server);
+                DateTime from = DateTimeOffset.Parse(Helper.ThisMonth.Insert(4, "-") + "-08T10:00:00+09:00").LocalDateTime;
+                clsDate timed = Helper.Event(f1, "打ち合わせ");
+                Assert.Equal(new[] { from.ToString("yyyyMMdd"), from.ToString("HHmm"), from.AddMinutes(90).ToString("HHmm") },
+                    new[] { timed.datefrom, timed.timefrom, timed.timeto });
+                Assert.Equal(new[] { "ev1", "cal1", "仕事", "work", "会議室", "資料" },
+                    new[] { timed.eventID, timed.CalendarListEntryID, timed.type, timed.user, timed.place, timed.data });
+                Assert.Equal(clsDate.int_1_googleLink, timed.sts);
+                Assert.False(timed.chkAll || timed.readOnly);
+
+                clsDate allday = Helper.Event(f1, "出張");
+                Assert.True(allday.chkAll);
+                Assert.Equal(new[] { Helper.ThisMonth + "16", Helper.ThisMonth + "17", "0000" },
+                    new[] { allday.datefrom, allday.dateto, allday.timefrom });
+                Assert.True(Helper.Event(f1, "休み").readOnly);
+
+                datadetail list = (datadetail)Helper.Main(f1)["calendarlist"];
+                Assert.Equal("仕事", list.get_from_0_to_1("cal1", 1));
+                Assert.Equal("祝日", list.get_from_0_to_1("hol#1", 1));
+                Assert.Equal("Google", list.get_from_0_to_1("cal1", 2));
+                Assert.Equal("work", list.get_from_0_to_1("cal1", 14));
+                f1.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ReceiveDropsEventsDeletedOnTheServerButKeepsLocalChanges()
+        {
+            using (Server server = new Server(Store))
+            {
+                Form1 f1 = start(server);
+                clsDate timed = Helper.Event(f1, "打ち合わせ");
+                timed.title = "変更";
+                timed.sts = clsDate.int_3_update;
+                string token = Regex.Match(File.ReadAllText(Path.Combine(Helper.AppPath, "token",
+                    "Google.Apis.Auth.OAuth2.Responses.TokenResponse-work")), "\"access_token\": \"(\\w+)\"").Groups[1].Value;
+                HttpRequestMessage del = new HttpRequestMessage(HttpMethod.Delete, server.uri + "calendars/cal1/events/ev2");
+                del.Headers.Add("Authorization", "Bearer " + token);
+                Assert.True(new HttpClient().SendAsync(del).Result.IsSuccessStatusCode);
+
+                f1.threadread(Helper.ThisMonth);
+                Assert.Null(Helper.Event(f1, "出張"));
+                Assert.Equal(clsDate.int_3_update, Helper.Event(f1, "変更").sts);
+                Assert.NotNull(Helper.Event(f1, "休み"));
+                f1.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SendInsertsUpdatesAndDeletesAndKeepsTheTextColour()
+        {
+            using (Server server = new Server(Store))
+            {
+                Form1 f1 = start(server);
+                clsDate moved = Helper.Event(f1, "打ち合わせ");
+                moved.datefrom = moved.dateto = Helper.ThisMonth + "09";
+                moved.sts = clsDate.int_3_update;
+                moved.fore_color = "-65536";
+                Helper.Event(f1, "出張").sts = clsDate.int_6_delete;
+                clsDate added = Helper.NewEvent("2026/12/11 10:00:00", "新規", Helper.ThisMonth + "20", "0900", "1000");
+                added.user = "work";
+                added.sts = clsDate.int_5_new;
+                Helper.Events(f1).Add(added);
+
+                f1.threadadd();
+
+                string store = server.Read();
+                Assert.Contains("新規", store);
+                Assert.Contains(Helper.ThisMonth.Insert(4, "-") + "-09T", store);
+                Assert.DoesNotContain("出張", store);
+                clsDate linked = Helper.Event(f1, "新規");
+                Assert.Equal(clsDate.int_1_googleLink, linked.sts);
+                Assert.Contains("\"id\": \"" + linked.eventID + "\"", store);
+                Assert.Null(Helper.Event(f1, "出張"));
+                clsDate back = Helper.Event(f1, "打ち合わせ");
+                Assert.Equal(Helper.ThisMonth + "09", back.datefrom);
+                Assert.Equal("-65536", back.fore_color);
+                f1.Dispose();
+            }
+        }
+    }
+}
