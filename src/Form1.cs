@@ -2987,7 +2987,7 @@ namespace GSyncCalendar
                 iniPaint();
             }
         }
-        private bool setcolor(ref Color c)
+        public bool setcolor(ref Color c)
         {
             ColorDialog cd = new ColorDialog();
 

@@ -37,6 +37,10 @@ namespace GSyncCalendar {
             ht["Days"] = "日";
             ht["Minutes"] = "分";
             ht["Hours"] = "時";
+            ht["メール"] = "email";
+            ht["ポップアップ"] = "popup";
+            ht["email"] = "メール";
+            ht["popup"] = "ポップアップ";
 
         }
 

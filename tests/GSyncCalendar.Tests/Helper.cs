@@ -46,6 +46,31 @@ namespace GSyncCalendar.Tests
             return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
         }
 
+        // closes the message boxes that the code under test shows, and keeps what they said
+        public static ArrayList Messages()
+        {
+            ArrayList said = new ArrayList();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += (s, e) =>
+            {
+                foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+                {
+                    if (f.GetType().Name.Contains("MessageBox"))
+                    {
+                        foreach (FieldInfo fi in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                        {
+                            said.Add(fi.GetValue(f));
+                        }
+                        f.Close();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return said;
+        }
+
         public static Hashtable Main(Form1 f1) => (Hashtable)Get(f1, "htMain");
 
         public static ArrayList Events(Form1 f1) => ((clsDates)Main(f1)["aryData_MainData"]).aryData;
