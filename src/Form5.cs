@@ -442,7 +442,9 @@ namespace GSyncCalendar
                                     return;
                                 }
                             }
-                            if ((idxs[j] == 6) || (idxs[j] == 7))
+                            DateTime t;
+                            if (((idxs[j] == 6) || (idxs[j] == 7)) && cols[j].Length > 0
+                                && !DateTime.TryParseExact(cols[j], "HHmm", null, System.Globalization.DateTimeStyles.None, out t))
                             {
                                 MessageBox.Show(i.ToString() + "行目の時間の形式が不正です。");
                                 return;
@@ -469,17 +471,36 @@ namespace GSyncCalendar
                     continue;
                 }
                 ArrayList arydata = ((clsDates)htMain["aryData_MainData"]).aryData;
+                if (cmbUpdate.Text.Equals("追加"))
+                {
+                    if (ary[i].Length > 0)
+                    {
+                        bchg = true;
+                        addcd(cols, idxs, i);
+                    }
+                    continue;
+                }
                 for (int j = 0; j < arydata.Count; j++)
                 {
                     clsDate cd = (clsDate)arydata[j];
                     if (cd.eventID.Equals(cols[keyidx]))
                     {
+                        if (cmbUpdate.Text.Equals("削除"))
+                        {
+                            bchg = true;
+                            cd.sts = clsDate.int_6_delete;
+                            continue;
+                        }
                         for(int k = 0; k < cols.Length; k++)
                         {
                             if (!getcd(cd, idxs[k]).Equals(cols[k]))
                             {
                                 bchg = true;
                                 setcd(cd, idxs[k], cols[k]);
+                                if (cd.sts != clsDate.int_5_new)
+                                {
+                                    cd.sts = clsDate.int_3_update;
+                                }
                             }
                         }
                     }
@@ -489,6 +510,30 @@ namespace GSyncCalendar
             {
                 ((Form1)htMain["Form1"]).threadadd();
             }
+        }
+
+        // 追加：一行を新しい予定に（カレンダー列のカレンダーへ）
+        private void addcd(string[] cols, int[] idxs, int row)
+        {
+            clsDates cds = (clsDates)htMain["aryData_MainData"];
+            datadetail calendarlist = (datadetail)htMain["calendarlist"];
+            clsDate cd = new clsDate();
+            for (int k = 0; k < cols.Length; k++)
+            {
+                setcd(cd, idxs[k], cols[k]);
+            }
+            cd.eventID = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "-" + row;
+            cd.sts = clsDate.int_5_new;
+            for (int i = 0; i < calendarlist.ary0.Count; i++)
+            {
+                if (calendarlist.get_1(i, 1).Equals(cd.type))
+                {
+                    cd.CalendarListEntryID = calendarlist.get_1(i, 0);
+                    cd.user = calendarlist.get_1(i, 14);
+                }
+            }
+            cds.add(cd);
+            cds.sort();
         }
 
         private void textBox1_TextChanged(object sender, EventArgs e)

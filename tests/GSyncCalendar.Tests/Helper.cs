@@ -47,27 +47,33 @@ namespace GSyncCalendar.Tests
         }
 
         // closes the message boxes that the code under test shows, and keeps what they said
+        static ArrayList said;
+        static System.Windows.Forms.Timer timer;
+
         public static ArrayList Messages()
         {
-            ArrayList said = new ArrayList();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 100;
-            timer.Tick += (s, e) =>
+            said = new ArrayList();
+            if (timer == null)
             {
-                foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+                timer = new System.Windows.Forms.Timer();
+                timer.Interval = 100;
+                timer.Tick += (s, e) =>
                 {
-                    if (f.GetType().Name.Contains("MessageBox"))
+                    foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
                     {
-                        foreach (FieldInfo fi in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                        if (f.GetType().Name.Contains("MessageBox"))
                         {
-                            said.Add(fi.GetValue(f));
+                            foreach (FieldInfo fi in f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                            {
+                                said.Add(fi.GetValue(f));
+                            }
+                            f.Close();
+                            return;
                         }
-                        f.Close();
-                        return;
                     }
-                }
-            };
-            timer.Start();
+                };
+                timer.Start();
+            }
             return said;
         }
 

@@ -9,7 +9,7 @@ namespace GSyncCalendar.Tests
 {
     public class SyncTests
     {
-        const string Store = @"{ ""calendars"": [
+        internal const string Store = @"{ ""calendars"": [
  { ""id"": ""cal1"", ""summary"": ""仕事"", ""accessRole"": ""owner"", ""events"": [
    { ""id"": ""ev1"", ""summary"": ""打ち合わせ"", ""location"": ""会議室"", ""description"": ""資料"",
      ""start"": { ""dateTime"": ""2026-12-08T10:00:00+09:00"" }, ""end"": { ""dateTime"": ""2026-12-08T11:30:00+09:00"" } },
@@ -17,7 +17,7 @@ namespace GSyncCalendar.Tests
  { ""id"": ""hol#1"", ""summary"": ""祝日"", ""accessRole"": ""reader"", ""events"": [
    { ""id"": ""h1"", ""summary"": ""休み"", ""start"": { ""date"": ""2026-12-20"" }, ""end"": { ""date"": ""2026-12-21"" } } ] } ] }";
 
-        static Form1 start(Server server)
+        internal static Form1 start(Server server)
         {
             Helper.Reset();
             Form1 f1 = new Form1();
