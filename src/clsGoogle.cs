@@ -14,7 +14,6 @@ namespace GSyncCalendar
     public class clsGoogle
     {
         private Hashtable htMain;
-        private Hashtable htService = new Hashtable();
         private ArrayList aryDel = new ArrayList();
 
         public clsGoogle(Hashtable htMain)
@@ -33,11 +32,6 @@ namespace GSyncCalendar
 
         private CalendarService getService(string user)
         {
-            user = getUser(user);
-            if (htService.ContainsKey(user))
-            {
-                return (CalendarService)htService[user];
-            }
             Ini ini = (Ini)htMain["ini"];
             UserCredential credential;
             using (FileStream stream = new FileStream(Path.Combine(Util.GetAppPath(), "client_secret.json"), FileMode.Open, FileAccess.Read))
@@ -45,7 +39,7 @@ namespace GSyncCalendar
                 credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
                     GoogleClientSecrets.FromStream(stream).Secrets,
                     new string[] { CalendarService.Scope.Calendar },
-                    user, CancellationToken.None,
+                    getUser(user), CancellationToken.None,
                     new FileDataStore(Util.GetAppPath("token"), true)).Result;
             }
             BaseClientService.Initializer initializer = new BaseClientService.Initializer();
@@ -55,9 +49,7 @@ namespace GSyncCalendar
             {
                 initializer.BaseUri = ini.get("BaseUri");
             }
-            CalendarService service = new CalendarService(initializer);
-            htService[user] = service;
-            return service;
+            return new CalendarService(initializer);
         }
 
         // 月(ym)の予定を全カレンダーから受信する
