@@ -55,5 +55,46 @@ namespace GSyncCalendar.Tests
             Assert.Equal(DateTime.Now.AddMonths(-11).ToString("yyyyMM"), ((DateTime)Helper.Get(f1, "Dtm_Add7")).ToString("yyyyMM"));
             f1.Dispose();
         }
+    
+        [Fact]
+        public void DragMovesAnEventToAnotherDay()
+        {
+            Helper.Reset();
+            Form1 f1 = new Form1();
+            clsDate cd = Helper.NewEvent("e1", "会議", "20261208", "1000", "1100");
+            cd.sts = clsDate.int_1_googleLink;
+            Helper.Events(f1).Add(cd);
+            Helper.Set(f1, "curent_ary2Int", new int[] { Helper.Events(f1).IndexOf(cd), 0, 0, 0, 0 });
+            Helper.Set(f1, "DtmMove3", "20261208");
+            Helper.Set(f1, "DtmMove2", "20261210");
+            Helper.Set(f1, "DtmMove1", "20261210");
+            Helper.Call(f1, "pictureBox1_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.Equal(new[] { "20261210", "20261210" }, new[] { cd.datefrom, cd.dateto });
+            Assert.Equal(clsDate.int_3_update, cd.sts);
+            f1.Dispose();
+        }
+
+        [Fact]
+        public void UncheckingACalendarHidesIt()
+        {
+            Helper.Reset();
+            Helper.AddCalendar("cal1", "仕事", Color.Red.ToArgb().ToString());
+            Form1 f1 = new Form1();
+            f1.Show();
+            ((CheckedListBox)Helper.Get(f1, "checkedListBox1")).SetItemChecked(0, false);
+            Assert.Equal("0", ((datadetail)Helper.Main(f1)["calendarlist"]).get_from_0_to_1("cal1", 6));
+            f1.Dispose();
+        }
+
+        [Fact]
+        public void TrayTipListsTodaysEvents()
+        {
+            Helper.Reset();
+            Form1 f1 = new Form1();
+            Helper.Events(f1).Add(Helper.NewEvent("e1", "歯医者", DateTime.Now.ToString("yyyyMMdd"), "1000", "1100"));
+            f1.setNotifyIcon(Helper.ThisMonth);
+            Assert.Equal("10:00-11:00 歯医者", ((NotifyIcon)Helper.Get(f1, "notifyIcon1")).Text);
+            f1.Dispose();
+        }
     }
 }
