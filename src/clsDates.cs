@@ -8,11 +8,9 @@ namespace GSyncCalendar
         public ArrayList aryData = new ArrayList();
         // 送信した予定の文字色（Googleには無い）：予定ID → fore_color
         public Hashtable htLocalColor = new Hashtable();
-        Hashtable htMain;
 
         public clsDates(Hashtable h)
         {
-            htMain = h;
         }
 
         public clsDate get(string eventID)

@@ -36,10 +36,7 @@ namespace CalendarServer
                 HttpListenerContext ctx = listener.GetContext();
                 try
                 {
-                    lock (store)
-                    {
-                        handle(ctx);
-                    }
+                    handle(ctx);
                 }
                 catch (Exception e)
                 {

@@ -162,13 +162,11 @@ namespace Google.Apis.Calendar.v3
             }
         }
 
-        public class UpdateRequest : CalendarBaseServiceRequest<Event>
+        // one event of a calendar: calendars/{calendarId}/events/{eventId}
+        public abstract class EventRequest<T> : CalendarBaseServiceRequest<T>
         {
-            private readonly Event body;
-
-            public UpdateRequest(IClientService service, Event body, string calendarId, string eventId) : base(service)
+            protected EventRequest(IClientService service, string calendarId, string eventId) : base(service)
             {
-                this.body = body;
                 CalendarId = calendarId;
                 EventId = eventId;
                 InitParameters();
@@ -180,11 +178,7 @@ namespace Google.Apis.Calendar.v3
             [RequestParameter("eventId", RequestParameterType.Path)]
             public virtual string EventId { get; private set; }
 
-            public override string MethodName => "update";
-            public override string HttpMethod => "PUT";
             public override string RestPath => "calendars/{calendarId}/events/{eventId}";
-
-            protected override object GetBody() => body;
 
             protected override void InitParameters()
             {
@@ -194,31 +188,31 @@ namespace Google.Apis.Calendar.v3
             }
         }
 
-        public class DeleteRequest : CalendarBaseServiceRequest<string>
+        public class UpdateRequest : EventRequest<Event>
         {
-            public DeleteRequest(IClientService service, string calendarId, string eventId) : base(service)
+            private readonly Event body;
+
+            public UpdateRequest(IClientService service, Event body, string calendarId, string eventId)
+                : base(service, calendarId, eventId)
             {
-                CalendarId = calendarId;
-                EventId = eventId;
-                InitParameters();
+                this.body = body;
             }
 
-            [RequestParameter("calendarId", RequestParameterType.Path)]
-            public virtual string CalendarId { get; private set; }
+            public override string MethodName => "update";
+            public override string HttpMethod => "PUT";
 
-            [RequestParameter("eventId", RequestParameterType.Path)]
-            public virtual string EventId { get; private set; }
+            protected override object GetBody() => body;
+        }
+
+        public class DeleteRequest : EventRequest<string>
+        {
+            public DeleteRequest(IClientService service, string calendarId, string eventId)
+                : base(service, calendarId, eventId)
+            {
+            }
 
             public override string MethodName => "delete";
             public override string HttpMethod => "DELETE";
-            public override string RestPath => "calendars/{calendarId}/events/{eventId}";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                AddParameter("calendarId", "path");
-                AddParameter("eventId", "path");
-            }
         }
     }
 }
