@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -15,6 +16,10 @@ namespace GSyncCalendar
     {
         private Hashtable htMain;
         private ArrayList aryDel = new ArrayList();
+
+        // 通知の単位と、その分数
+        private static string[] rmTypes = { "Days", "Hours", "Minutes" };
+        private static int[] rmMinutes = { 1440, 60, 1 };
 
         public clsGoogle(Hashtable htMain)
         {
@@ -109,6 +114,24 @@ namespace GSyncCalendar
                         cd.dateto = to.ToString("yyyyMMdd");
                         cd.timeto = to.ToString("HHmm");
                     }
+                    cd.rm_method.Clear();
+                    cd.rm_time.Clear();
+                    cd.rm_type.Clear();
+                    if (ev.Reminders != null && ev.Reminders.Overrides != null)
+                    {
+                        foreach (EventReminder rm in ev.Reminders.Overrides)
+                        {
+                            int minutes = rm.Minutes ?? 0;
+                            int i = 0;
+                            while (minutes % rmMinutes[i] != 0)
+                            {
+                                i++;
+                            }
+                            cd.rm_method.Add(rm.Method);
+                            cd.rm_time.Add((minutes / rmMinutes[i]).ToString());
+                            cd.rm_type.Add(rmTypes[i]);
+                        }
+                    }
                     cd.readOnly = cal.AccessRole == "reader" || cal.AccessRole == "freeBusyReader";
                     cd.sts = clsDate.int_1_googleLink;
                     cd.idx = intcnt;
@@ -159,6 +182,29 @@ namespace GSyncCalendar
                     ev.Start.DateTimeRaw = from.ToString("yyyy-MM-dd'T'HH:mm:sszzz");
                     ev.End.DateTimeRaw = to.ToString("yyyy-MM-dd'T'HH:mm:sszzz");
                 }
+                clsDates cds = (clsDates)htMain["aryData_MainData"];
+                clsDate found = null;
+                foreach (clsDate cd in cds.aryData)
+                {
+                    if (eventId.Length > 0 ? cd.eventID.Equals(eventId)
+                        : cd.CalendarListEntryID.Equals(calendarId) && cd.title.Equals(title) && cd.getDate(2) == from)
+                    {
+                        found = cd;
+                    }
+                }
+                if (found != null)
+                {
+                    ev.Reminders = new Event.RemindersData();
+                    ev.Reminders.UseDefault = false;
+                    ev.Reminders.Overrides = new List<EventReminder>();
+                    for (int i = 0; i < found.rm_method.Count; i++)
+                    {
+                        EventReminder rm = new EventReminder();
+                        rm.Method = found.rm_method[i].ToString();
+                        rm.Minutes = int.Parse(found.rm_time[i].ToString()) * rmMinutes[Array.IndexOf(rmTypes, found.rm_type[i])];
+                        ev.Reminders.Overrides.Add(rm);
+                    }
+                }
                 CalendarService service = getService(user);
                 Event result;
                 if (eventId.Length == 0)
@@ -169,14 +215,9 @@ namespace GSyncCalendar
                 {
                     result = service.Events.Update(ev, calendarId, eventId).Execute();
                 }
-                clsDates cds = (clsDates)htMain["aryData_MainData"];
-                foreach (clsDate cd in cds.aryData)
+                if (found != null && found.fore_color.Length > 0)
                 {
-                    if (cd.fore_color.Length > 0 && (eventId.Length > 0 ? cd.eventID.Equals(eventId)
-                        : cd.CalendarListEntryID.Equals(calendarId) && cd.title.Equals(title) && cd.getDate(2) == from))
-                    {
-                        cds.htLocalColor[result.Id] = cd.fore_color;
-                    }
+                    cds.htLocalColor[result.Id] = found.fore_color;
                 }
             });
         }

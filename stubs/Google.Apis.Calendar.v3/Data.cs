@@ -58,8 +58,30 @@ namespace Google.Apis.Calendar.v3.Data
         [JsonProperty("end")]
         public virtual EventDateTime End { get; set; }
 
+        [JsonProperty("reminders")]
+        public virtual RemindersData Reminders { get; set; }
+
         [JsonProperty("etag")]
         public virtual string ETag { get; set; }
+
+        public class RemindersData
+        {
+            [JsonProperty("useDefault")]
+            public virtual bool? UseDefault { get; set; }
+
+            [JsonProperty("overrides")]
+            public virtual IList<EventReminder> Overrides { get; set; }
+        }
+    }
+
+    public class EventReminder
+    {
+        // "email" / "popup"
+        [JsonProperty("method")]
+        public virtual string Method { get; set; }
+
+        [JsonProperty("minutes")]
+        public virtual int? Minutes { get; set; }
     }
 
     public class EventDateTime

@@ -111,5 +111,29 @@ namespace GSyncCalendar.Tests
                 f1.Dispose();
             }
         }
+
+        [Fact]
+        public void RemindersAreSentAndReadBack()
+        {
+            using (Server server = new Server(Store))
+            {
+                Form1 f1 = start(server);
+                clsDate cd = Helper.Event(f1, "打ち合わせ");
+                cd.rm_method.AddRange(new[] { "popup", "email", "popup" });
+                cd.rm_time.AddRange(new[] { "1", "2", "90" });
+                cd.rm_type.AddRange(new[] { "Days", "Hours", "Minutes" });
+                cd.sts = clsDate.int_3_update;
+
+                f1.threadadd();
+
+                string store = Regex.Replace(server.Read(), "\\s", "");
+                Assert.Contains("\"reminders\":{\"useDefault\":false,\"overrides\":[{\"method\":\"popup\",\"minutes\":1440},"
+                    + "{\"method\":\"email\",\"minutes\":120},{\"method\":\"popup\",\"minutes\":90}]}", store);
+                clsDate back = Helper.Event(f1, "打ち合わせ");
+                Assert.NotSame(cd, back);
+                Assert.Equal("popup,1,Days;email,2,Hours;popup,90,Minutes", back.getStr());
+                f1.Dispose();
+            }
+        }
     }
 }
