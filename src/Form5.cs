@@ -242,6 +242,13 @@ namespace GSyncCalendar
             sb.Append("\r\n");
             bTab = true;
 
+            if (checkBox1.Checked)
+            {
+                for (DateTime d = dateTimePicker1.Value.Date.AddDays(1 - dateTimePicker1.Value.Day); d <= dateTimePicker2.Value; d = d.AddMonths(1))
+                {
+                    ((Form1)htMain["Form1"]).threadread(d.ToString("yyyyMM"));
+                }
+            }
             ArrayList arydata = ((clsDates)htMain["aryData_MainData"]).aryData;
             for (int j = 0; j < arydata.Count; j++)
             {
@@ -257,7 +264,15 @@ namespace GSyncCalendar
                                 sb.Append("\t");
                             }
                             bTab = false;
-                            sb.Append(getcd(cd, getidx(listView1.Items[k].Text)));
+                            int idx = getidx(listView1.Items[k].Text);
+                            if (idx == 4 || idx == 5)
+                            {
+                                sb.Append(DateTime.ParseExact(getcd(cd, idx), "yyyyMMdd", null).ToString(comboBox1.Text));
+                            }
+                            else
+                            {
+                                sb.Append(getcd(cd, idx));
+                            }
                         }
                     }
                     sb.Append("\r\n");
@@ -469,6 +484,13 @@ namespace GSyncCalendar
                 if (keyidx >= cols.Length)
                 {
                     continue;
+                }
+                for (int k = 0; k < cols.Length; k++)
+                {
+                    if (idxs[k] == 4 || idxs[k] == 5)
+                    {
+                        cols[k] = getdate(cols[k]) ?? cols[k];
+                    }
                 }
                 ArrayList arydata = ((clsDates)htMain["aryData_MainData"]).aryData;
                 if (cmbUpdate.Text.Equals("追加"))

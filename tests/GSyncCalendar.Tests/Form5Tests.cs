@@ -1,4 +1,5 @@
 using System;
+using System.Net.Http;
 using System.Windows.Forms;
 using GSyncCalendar;
 using Xunit;
@@ -67,6 +68,49 @@ namespace GSyncCalendar.Tests
                 Assert.Contains("追加した", server.Read());
                 Assert.Contains("打ち合わせ", server.Read());
                 Assert.Equal("cal1", Helper.Event(f1, "追加した").CalendarListEntryID);
+            }
+        }
+
+        [Fact]
+        public void ImportTakesSlashDatesAndStoresThemAsYyyyMMdd()
+        {
+            using (Server server = new Server(SyncTests.Store))
+            {
+                Form1 f1 = SyncTests.start(server);
+                Form5 f5 = open(f1);
+                ((ComboBox)Helper.Get(f5, "comboBox1")).Text = "yyyy/MM/dd";
+                Helper.Call(f5, "BtnShow_Click", null, EventArgs.Empty);
+                clsDate unchanged = Helper.Event(f1, "打ち合わせ");
+                TextBox text = (TextBox)Helper.Get(f5, "textBox1");
+                string slash = Helper.ThisMonth.Insert(4, "/");
+                Assert.Contains("\tev2\t出張\t" + slash + "/16\t", text.Text);
+                text.Text = text.Text.Replace("出張\t" + slash + "/16", "出張\t" + slash + "/15");
+
+                Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
+
+                Assert.Equal(Helper.ThisMonth + "15", Helper.Event(f1, "出張").datefrom);
+                Assert.Contains(Helper.ThisMonth.Insert(4, "-") + "-15", server.Read());
+                Assert.Same(unchanged, Helper.Event(f1, "打ち合わせ"));
+            }
+        }
+
+        [Fact]
+        public void ShowWithLatestReceivesThePeriodFirst()
+        {
+            using (Server server = new Server(SyncTests.Store))
+            {
+                Form1 f1 = SyncTests.start(server);
+                Form5 f5 = open(f1);
+                string date = Helper.ThisMonth.Insert(4, "-");
+                Assert.True(server.Send(HttpMethod.Post, "calendars/cal1/events", "{ \"summary\": \"新着\", \"start\": { \"date\": \""
+                    + date + "-10\" }, \"end\": { \"date\": \"" + date + "-11\" } }"));
+                TextBox text = (TextBox)Helper.Get(f5, "textBox1");
+                Helper.Call(f5, "BtnShow_Click", null, EventArgs.Empty);
+                Assert.DoesNotContain("新着", text.Text);
+
+                ((CheckBox)Helper.Get(f5, "checkBox1")).Checked = true;
+                Helper.Call(f5, "BtnShow_Click", null, EventArgs.Empty);
+                Assert.Contains("\t新着\t" + Helper.ThisMonth + "10", text.Text);
             }
         }
     }

@@ -3,8 +3,11 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GSyncCalendar;
 using Xunit;
@@ -142,6 +145,20 @@ namespace GSyncCalendar.Tests
         }
 
         public string Read() => File.ReadAllText(store);
+
+        // a request of the program's signed-in user, as Google Calendar's web page would change the calendar
+        public bool Send(HttpMethod method, string path, string json)
+        {
+            string token = Regex.Match(File.ReadAllText(Path.Combine(Helper.AppPath, "token",
+                "Google.Apis.Auth.OAuth2.Responses.TokenResponse-work")), "\"access_token\": \"(\\w+)\"").Groups[1].Value;
+            HttpRequestMessage request = new HttpRequestMessage(method, uri + path);
+            request.Headers.Add("Authorization", "Bearer " + token);
+            if (json != null)
+            {
+                request.Content = new StringContent(json, Encoding.UTF8, "application/json");
+            }
+            return new HttpClient().SendAsync(request).Result.IsSuccessStatusCode;
+        }
 
         public void Dispose()
         {

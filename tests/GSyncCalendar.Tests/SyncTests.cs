@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using GSyncCalendar;
@@ -65,11 +64,7 @@ namespace GSyncCalendar.Tests
                 clsDate timed = Helper.Event(f1, "打ち合わせ");
                 timed.title = "変更";
                 timed.sts = clsDate.int_3_update;
-                string token = Regex.Match(File.ReadAllText(Path.Combine(Helper.AppPath, "token",
-                    "Google.Apis.Auth.OAuth2.Responses.TokenResponse-work")), "\"access_token\": \"(\\w+)\"").Groups[1].Value;
-                HttpRequestMessage del = new HttpRequestMessage(HttpMethod.Delete, server.uri + "calendars/cal1/events/ev2");
-                del.Headers.Add("Authorization", "Bearer " + token);
-                Assert.True(new HttpClient().SendAsync(del).Result.IsSuccessStatusCode);
+                Assert.True(server.Send(HttpMethod.Delete, "calendars/cal1/events/ev2", null));
 
                 f1.threadread(Helper.ThisMonth);
                 Assert.Null(Helper.Event(f1, "出張"));
