@@ -416,7 +416,7 @@ namespace GSyncCalendar
         private void BtnInput_Click(object sender, EventArgs e)
         {
             string[] ary;
-            ary = textBox1.Text.Split("\r\n".ToCharArray());
+            ary = textBox1.Text.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
             int[] idxs = null;
             int keyidx = -1;
             int stidx = -1;
@@ -434,11 +434,11 @@ namespace GSyncCalendar
                         if (idxs[j] == 0)
                         {
                             keyidx = j;
-                            stidx = i + 1;
                         }
                     }
+                    stidx = i + 1;
                 }
-                else
+                else if (ary[i].Length > 0)
                 {
                     for (int j = 0; j < cols.Length; j++)
                     {
@@ -476,6 +476,11 @@ namespace GSyncCalendar
                     }
                 }
 
+            }
+            if (keyidx < 0 && !cmbUpdate.Text.Equals("追加"))
+            {
+                MessageBox.Show("キーが設定されていません。");
+                return;
             }
 
             for (int i = stidx; i < ary.Length; i++)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Net.Http;
 using System.Windows.Forms;
 using GSyncCalendar;
@@ -8,10 +9,14 @@ namespace GSyncCalendar.Tests
 {
     public class Form5Tests
     {
-        static Form5 open(Form1 f1)
+        static Form5 open(Form1 f1, params string[] hidden)
         {
             Form5 f5 = new Form5(Helper.Main(f1));
             f5.Show();
+            foreach (ListViewItem item in ((ListView)Helper.Get(f5, "listView1")).Items)
+            {
+                item.Checked = Array.IndexOf(hidden, item.Text) < 0;
+            }
             ((DateTimePicker)Helper.Get(f5, "dateTimePicker1")).Value = DateTime.ParseExact(Helper.ThisMonth + "01", "yyyyMMdd", null);
             ((DateTimePicker)Helper.Get(f5, "dateTimePicker2")).Value = DateTime.ParseExact(Helper.ThisMonth + "28", "yyyyMMdd", null);
             Helper.Call(f5, "BtnShow_Click", null, EventArgs.Empty);
@@ -40,10 +45,12 @@ namespace GSyncCalendar.Tests
             using (Server server = new Server(SyncTests.Store))
             {
                 Form1 f1 = SyncTests.start(server);
-                Form5 f5 = open(f1);
+                Form5 f5 = open(f1, "削除追加フラグ");
+                ArrayList said = Helper.Messages();
                 TextBox text = (TextBox)Helper.Get(f5, "textBox1");
                 text.Text = text.Text.Replace("打ち合わせ", "定例会");
                 Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
+                Assert.Empty(said);
                 Assert.Contains("定例会", server.Read());
                 Assert.Equal(clsDate.int_1_googleLink, Helper.Event(f1, "定例会").sts);
 
@@ -60,14 +67,24 @@ namespace GSyncCalendar.Tests
             using (Server server = new Server(SyncTests.Store))
             {
                 Form1 f1 = SyncTests.start(server);
-                Form5 f5 = open(f1);
+                Form5 f5 = open(f1, "削除追加フラグ", "キー");
+                ArrayList said = Helper.Messages();
                 TextBox text = (TextBox)Helper.Get(f5, "textBox1");
                 text.Text = text.Text.Replace("打ち合わせ", "追加した");
+                Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
+                Assert.Contains("キーが設定されていません。", said.ToArray());
+                Assert.Null(Helper.Event(f1, "追加した"));
+
                 ((ComboBox)Helper.Get(f5, "cmbUpdate")).Text = "追加";
                 Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
                 Assert.Contains("追加した", server.Read());
                 Assert.Contains("打ち合わせ", server.Read());
                 Assert.Equal("cal1", Helper.Event(f1, "追加した").CalendarListEntryID);
+
+                text.Text = "タイトル\t開始日\r\na\t20261201\r\nb\t20261201\r\nc\t20261201\r\nd\t20261201\r\ne\t2026121\r\n";
+                Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
+                Assert.Contains("5行目の日付の形式が不正です。", said.ToArray());
+                Assert.Null(Helper.Event(f1, "a"));
             }
         }
 
