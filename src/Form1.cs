@@ -1917,7 +1917,7 @@ namespace GSyncCalendar
                 }
             }
             cg.g_readstart_after(str, intcnt);
-            cg.delaryExecute();
+            Invoke(new SetFocusDelegate(cg.delaryExecute));
         }
 
         public string getPassward(string login)
@@ -1963,9 +1963,11 @@ namespace GSyncCalendar
             }
             System.Collections.ArrayList delist = new System.Collections.ArrayList();
             System.Collections.ArrayList ymlist = new System.Collections.ArrayList();
-            for (int i = 0; i < aryData.Count; i++)
+            System.Collections.ArrayList aryCopy = null;
+            Invoke(new SetFocusDelegate(() => aryCopy = new System.Collections.ArrayList(aryData)));
+            for (int i = 0; i < aryCopy.Count; i++)
             {
-                clsDate cd2 = (clsDate)aryData[i];
+                clsDate cd2 = (clsDate)aryCopy[i];
                 if (cd2.readOnly)
                 {
                     continue;
@@ -2047,7 +2049,7 @@ namespace GSyncCalendar
             foreach (clsDate cdpp in delist)
             {
                 cdpp.sts = clsDate.int_6_delete;
-                aryData.Remove(cdpp);
+                Invoke(new SetFocusDelegate(() => aryData.Remove(cdpp)));
                 string ym = cdpp.datefrom.Substring(0, 6) + "\t" + cdpp.type + "\t" + cdpp.CalendarListEntryID;
                 if(!ymlist.Contains (ym))
                     ymlist.Add(ym);
@@ -2060,7 +2062,7 @@ namespace GSyncCalendar
                 string[] buf2 = buf.Split("\t".ToCharArray());
                 if (!htDate.ContainsKey(buf2[0]))
                 {
-                    setAryData(buf2[0]);
+                    Invoke(new SetFocusDelegate(() => setAryData(buf2[0])));
                 }
                 DateTime dttmp = DateTime.ParseExact(buf2[0] + "01", "yyyyMMdd", null);
                 DateTime dttmp2 = dttmp.AddMonths(1).AddMinutes(-1);
@@ -2072,10 +2074,10 @@ namespace GSyncCalendar
                     cg.g_readstart(null, buf2[0], ymint);
                 }
 
-                cd2_.deleteMonth(buf2[0], buf2[1], false, ymint);
+                Invoke(new SetFocusDelegate(() => cd2_.deleteMonth(buf2[0], buf2[1], false, ymint)));
             }
 
-            cd2_.setLocalColor();
+            Invoke(new SetFocusDelegate(cd2_.setLocalColor));
         }
         private void startthread(string str)
         {
@@ -2165,10 +2167,13 @@ namespace GSyncCalendar
                         {
                             threadread(str);
                             ini_month.ht[str] = DateTime.Now.ToString("yyyyMMddHHmm");
-                            setNotifyIcon(str);
+                            Invoke(new SetFocusDelegate(() => setNotifyIcon(str)));
                         }
                     }
-                    AryThread.RemoveAt(0);
+                    lock (AryThread)
+                    {
+                        AryThread.RemoveAt(0);
+                    }
                 }
             }
             catch (Exception ee)
@@ -2183,17 +2188,18 @@ namespace GSyncCalendar
 
             }
             this_setText1("repaint");
-            if (AryThread.Count > 0)
+            lock (AryThread)
             {
-                if (ThreadMethodint < 3)
+                if (AryThread.Count == 0 || ThreadMethodint >= 3)
                 {
-                    ThreadMethodint++;
-                    ThreadMethod();
+                    ThreadMethodint = 0;
+                    isthreadstart = true;
+                    ini.ht["cmbTimer2"] = " ";
+                    return;
                 }
+                ThreadMethodint++;
             }
-            ThreadMethodint = 0;
-            isthreadstart = true;
-            ini.ht["cmbTimer2"] = " ";
+            ThreadMethod();
         }
         delegate void SetFocusDelegate();
         string teststr = "";
@@ -2317,17 +2323,20 @@ namespace GSyncCalendar
             {
                 return;
             }
-            if (!AryThread.Contains(str))
+            lock (AryThread)
             {
-                AryThread.Add(str);
-            }
-            if ((isthreadstart) && AryThread.Count > 0)
-            {
-                isthreadstart = false;
-                ErrThreadMethod = false;
-                System.Threading.Thread _Thread = new System.Threading.Thread(
-                   (System.Threading.ThreadStart)(new System.Threading.ThreadStart(ThreadMethod)));
-                _Thread.Start();
+                if (!AryThread.Contains(str))
+                {
+                    AryThread.Add(str);
+                }
+                if ((isthreadstart) && AryThread.Count > 0)
+                {
+                    isthreadstart = false;
+                    ErrThreadMethod = false;
+                    System.Threading.Thread _Thread = new System.Threading.Thread(
+                       (System.Threading.ThreadStart)(new System.Threading.ThreadStart(ThreadMethod)));
+                    _Thread.Start();
+                }
             }
         }
         bool isEdit = false;

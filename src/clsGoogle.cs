@@ -66,9 +66,10 @@ namespace GSyncCalendar
             clsDates cds = (clsDates)htMain["aryData_MainData"];
             DateTime min = DateTime.ParseExact(ym + "01", "yyyyMMdd", null);
 
+            Form1 form = (Form1)htMain["Form1"];
             foreach (CalendarListEntry cal in service.CalendarList.List().Execute().Items)
             {
-                ((Form1)htMain["Form1"]).calendarlist_addupdate(calendarlist, cal.Id, cal.Summary, "Google", user);
+                form.Invoke(new Action(() => form.calendarlist_addupdate(calendarlist, cal.Id, cal.Summary, "Google", user)));
                 EventsResource.ListRequest request = service.Events.List(cal.Id);
                 request.TimeMin = min;
                 request.TimeMax = min.AddMonths(1);
@@ -78,64 +79,78 @@ namespace GSyncCalendar
                 {
                     continue;
                 }
-                foreach (Event ev in events.Items)
+                // 次のページも受信する
+                for (Events page = events; page.NextPageToken != null; )
                 {
-                    clsDate cd = cds.get(ev.Id);
-                    if (cd == null)
+                    request.PageToken = page.NextPageToken;
+                    page = request.Execute();
+                    foreach (Event ev in page.Items)
                     {
-                        cd = new clsDate();
-                        cd.eventID = ev.Id;
-                        cds.add(cd);
+                        events.Items.Add(ev);
                     }
-                    else if (cd.sts == clsDate.int_3_update || cd.sts == clsDate.int_5_new || cd.sts == clsDate.int_6_delete)
-                    {
-                        continue;
-                    }
-                    cd.CalendarListEntryID = cal.Id;
-                    cd.type = cal.Summary;
-                    cd.user = user;
-                    cd.title = ev.Summary ?? "";
-                    cd.place = ev.Location ?? "";
-                    cd.data = ev.Description ?? "";
-                    cd.chkAll = ev.Start.Date != null;
-                    if (cd.chkAll)
-                    {
-                        cd.datefrom = DateTime.ParseExact(ev.Start.Date, "yyyy-MM-dd", null).ToString("yyyyMMdd");
-                        cd.dateto = DateTime.ParseExact(ev.End.Date, "yyyy-MM-dd", null).AddDays(-1).ToString("yyyyMMdd");
-                        cd.timefrom = "0000";
-                        cd.timeto = "0000";
-                    }
-                    else
-                    {
-                        DateTime from = DateTimeOffset.Parse(ev.Start.DateTimeRaw).LocalDateTime;
-                        DateTime to = DateTimeOffset.Parse(ev.End.DateTimeRaw).LocalDateTime;
-                        cd.datefrom = from.ToString("yyyyMMdd");
-                        cd.timefrom = from.ToString("HHmm");
-                        cd.dateto = to.ToString("yyyyMMdd");
-                        cd.timeto = to.ToString("HHmm");
-                    }
-                    cd.rm_method.Clear();
-                    cd.rm_time.Clear();
-                    cd.rm_type.Clear();
-                    if (ev.Reminders != null && ev.Reminders.Overrides != null)
-                    {
-                        foreach (EventReminder rm in ev.Reminders.Overrides)
-                        {
-                            int minutes = rm.Minutes ?? 0;
-                            int i = 0;
-                            while (minutes % rmMinutes[i] != 0)
-                            {
-                                i++;
-                            }
-                            cd.rm_method.Add(rm.Method);
-                            cd.rm_time.Add((minutes / rmMinutes[i]).ToString());
-                            cd.rm_type.Add(rmTypes[i]);
-                        }
-                    }
-                    cd.readOnly = cal.AccessRole == "reader" || cal.AccessRole == "freeBusyReader";
-                    cd.sts = clsDate.int_1_googleLink;
-                    cd.idx = intcnt;
                 }
+                // 受信した予定はウィンドウのスレッドで反映する
+                form.Invoke(new Action(() =>
+                {
+                    foreach (Event ev in events.Items)
+                    {
+                        clsDate cd = cds.get(ev.Id);
+                        if (cd == null)
+                        {
+                            cd = new clsDate();
+                            cd.eventID = ev.Id;
+                            cds.add(cd);
+                        }
+                        else if (cd.sts == clsDate.int_3_update || cd.sts == clsDate.int_5_new || cd.sts == clsDate.int_6_delete)
+                        {
+                            continue;
+                        }
+                        cd.CalendarListEntryID = cal.Id;
+                        cd.type = cal.Summary;
+                        cd.user = user;
+                        cd.title = ev.Summary ?? "";
+                        cd.place = ev.Location ?? "";
+                        cd.data = ev.Description ?? "";
+                        cd.chkAll = ev.Start.Date != null;
+                        if (cd.chkAll)
+                        {
+                            cd.datefrom = DateTime.ParseExact(ev.Start.Date, "yyyy-MM-dd", null).ToString("yyyyMMdd");
+                            cd.dateto = DateTime.ParseExact(ev.End.Date, "yyyy-MM-dd", null).AddDays(-1).ToString("yyyyMMdd");
+                            cd.timefrom = "0000";
+                            cd.timeto = "0000";
+                        }
+                        else
+                        {
+                            DateTime from = DateTimeOffset.Parse(ev.Start.DateTimeRaw).LocalDateTime;
+                            DateTime to = DateTimeOffset.Parse(ev.End.DateTimeRaw).LocalDateTime;
+                            cd.datefrom = from.ToString("yyyyMMdd");
+                            cd.timefrom = from.ToString("HHmm");
+                            cd.dateto = to.ToString("yyyyMMdd");
+                            cd.timeto = to.ToString("HHmm");
+                        }
+                        cd.rm_method.Clear();
+                        cd.rm_time.Clear();
+                        cd.rm_type.Clear();
+                        if (ev.Reminders != null && ev.Reminders.Overrides != null)
+                        {
+                            foreach (EventReminder rm in ev.Reminders.Overrides)
+                            {
+                                int minutes = rm.Minutes ?? 0;
+                                int i = 0;
+                                while (minutes % rmMinutes[i] != 0)
+                                {
+                                    i++;
+                                }
+                                cd.rm_method.Add(rm.Method);
+                                cd.rm_time.Add((minutes / rmMinutes[i]).ToString());
+                                cd.rm_type.Add(rmTypes[i]);
+                            }
+                        }
+                        cd.readOnly = cal.AccessRole == "reader" || cal.AccessRole == "freeBusyReader";
+                        cd.sts = clsDate.int_1_googleLink;
+                        cd.idx = intcnt;
+                    }
+                }));
             }
         }
 
@@ -164,6 +179,19 @@ namespace GSyncCalendar
         public Task AddUpd(string user, string calendarId, string title, string data, string place, bool chkAll,
             DateTime from, DateTime to, string eventId)
         {
+            clsDates cds = (clsDates)htMain["aryData_MainData"];
+            clsDate found = null;
+            ((Form1)htMain["Form1"]).Invoke(new Action(() =>
+            {
+                foreach (clsDate cd in cds.aryData)
+                {
+                    if (eventId.Length > 0 ? cd.eventID.Equals(eventId)
+                        : cd.CalendarListEntryID.Equals(calendarId) && cd.title.Equals(title) && cd.getDate(2) == from)
+                    {
+                        found = cd;
+                    }
+                }
+            }));
             return Task.Run(() =>
             {
                 Event ev = new Event();
@@ -181,16 +209,6 @@ namespace GSyncCalendar
                 {
                     ev.Start.DateTimeRaw = from.ToString("yyyy-MM-dd'T'HH:mm:sszzz");
                     ev.End.DateTimeRaw = to.ToString("yyyy-MM-dd'T'HH:mm:sszzz");
-                }
-                clsDates cds = (clsDates)htMain["aryData_MainData"];
-                clsDate found = null;
-                foreach (clsDate cd in cds.aryData)
-                {
-                    if (eventId.Length > 0 ? cd.eventID.Equals(eventId)
-                        : cd.CalendarListEntryID.Equals(calendarId) && cd.title.Equals(title) && cd.getDate(2) == from)
-                    {
-                        found = cd;
-                    }
                 }
                 if (found != null)
                 {

@@ -1,7 +1,7 @@
 // Stand-in for Google Calendar's server and Google sign-in, for runs and tests on this machine.
 // Usage: CalendarServer.exe PORT STORE.json APPDIR
 // Serves on http://127.0.0.1:PORT/calendar/v3/ the calendar list, a calendar's events between timeMin and
-// timeMax, and insert, update and delete of an event; calendars and events are kept in STORE.json, read at
+// timeMax (250 a page, the next page by pageToken), and insert, update and delete of an event; calendars and events are kept in STORE.json, read at
 // start and written on each change. At start it writes into APPDIR the token of user "work" in
 // FileDataStore's form (token/) and a client_secret.json, so that sign-in needs no browser; a request
 // without that token gets 401.
@@ -21,6 +21,8 @@ namespace CalendarServer
         static string storeFile;
         static JObject store;
         static string token = Guid.NewGuid().ToString("N");
+        // events per page of a list, as Google's default maxResults
+        const int pageSize = 250;
 
         static void Main(string[] args)
         {
@@ -101,8 +103,14 @@ namespace CalendarServer
             {
                 DateTimeOffset min = DateTimeOffset.Parse(req.QueryString["timeMin"]);
                 DateTimeOffset max = DateTimeOffset.Parse(req.QueryString["timeMax"]);
-                JArray items = new JArray(events.Where(ev => time(ev["start"]) < max && time(ev["end"]) > min));
-                reply(ctx, 200, new JObject { ["items"] = items });
+                JToken[] found = events.Where(ev => time(ev["start"]) < max && time(ev["end"]) > min).ToArray();
+                int start = int.Parse(req.QueryString["pageToken"] ?? "0");
+                JObject page = new JObject { ["items"] = new JArray(found.Skip(start).Take(pageSize)) };
+                if (start + pageSize < found.Length)
+                {
+                    page["nextPageToken"] = (start + pageSize).ToString();
+                }
+                reply(ctx, 200, page);
                 return;
             }
             if (path.Length == 5 && req.HttpMethod == "POST")

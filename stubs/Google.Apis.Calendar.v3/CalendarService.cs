@@ -121,6 +121,9 @@ namespace Google.Apis.Calendar.v3
             [RequestParameter("singleEvents", RequestParameterType.Query)]
             public virtual bool? SingleEvents { get; set; }
 
+            [RequestParameter("pageToken", RequestParameterType.Query)]
+            public virtual string PageToken { get; set; }
+
             public override string MethodName => "list";
             public override string HttpMethod => "GET";
             public override string RestPath => "calendars/{calendarId}/events";
@@ -132,6 +135,7 @@ namespace Google.Apis.Calendar.v3
                 AddParameter("timeMin", "query");
                 AddParameter("timeMax", "query");
                 AddParameter("singleEvents", "query");
+                AddParameter("pageToken", "query");
             }
         }
 

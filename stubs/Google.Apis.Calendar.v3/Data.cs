@@ -34,6 +34,9 @@ namespace Google.Apis.Calendar.v3.Data
         [JsonProperty("items")]
         public virtual IList<Event> Items { get; set; }
 
+        [JsonProperty("nextPageToken")]
+        public virtual string NextPageToken { get; set; }
+
         [JsonProperty("etag")]
         public virtual string ETag { get; set; }
     }

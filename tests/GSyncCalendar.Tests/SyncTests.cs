@@ -20,6 +20,8 @@ namespace GSyncCalendar.Tests
         {
             Helper.Reset();
             Form1 f1 = new Form1();
+            // its window exists, as in the program: what is received is applied on the window's thread
+            Assert.NotEqual(IntPtr.Zero, f1.Handle);
             ((Ini)Helper.Main(f1)["ini"]).ht["BaseUri"] = server.uri;
             f1.threadread(Helper.ThisMonth);
             return f1;
@@ -58,7 +60,13 @@ namespace GSyncCalendar.Tests
         [Fact]
         public void ReceiveDropsEventsDeletedOnTheServerButKeepsLocalChanges()
         {
-            using (Server server = new Server(Store))
+            // 250 more events first, so that the calendar's own come on the list's second page
+            string many = "";
+            for (int i = 0; i < 250; i++)
+            {
+                many += "{ \"id\": \"m" + i + "\", \"summary\": \"m\", \"start\": { \"date\": \"2026-12-05\" }, \"end\": { \"date\": \"2026-12-06\" } }, ";
+            }
+            using (Server server = new Server(new Regex("\"events\": \\[").Replace(Store, "\"events\": [ " + many, 1)))
             {
                 Form1 f1 = start(server);
                 clsDate timed = Helper.Event(f1, "打ち合わせ");
@@ -70,6 +78,7 @@ namespace GSyncCalendar.Tests
                 Assert.Null(Helper.Event(f1, "出張"));
                 Assert.Equal(clsDate.int_3_update, Helper.Event(f1, "変更").sts);
                 Assert.NotNull(Helper.Event(f1, "休み"));
+                Assert.Equal(252, Helper.Events(f1).Count);
                 f1.Dispose();
             }
         }
