@@ -10,7 +10,7 @@ namespace GSyncCalendar
     public class Ini
     {
         private String inifilepath;
-        public  Hashtable ht = new Hashtable();
+        public  Hashtable ht = Hashtable.Synchronized(new Hashtable());
         
         public int newint(int cn)
         {
