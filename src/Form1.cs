@@ -31,6 +31,11 @@ namespace GSyncCalendar
                 if (p.Id != n)
                 {
                     IntPtr hWnd = FindWindow(null, thistext);
+                    if (hWnd == System.IntPtr.Zero)
+                    {
+                        // タイトルにログを表示中でも、表示中のWindowはプロセスから分かる
+                        hWnd = p.MainWindowHandle;
+                    }
                     if (hWnd != System.IntPtr.Zero)
                     {
                         ShowWindow(hWnd, 5);
