@@ -121,8 +121,8 @@ namespace GSyncCalendar {
                 if (int.Parse(textBox1.Text) > 0)
                 {
                     button1.Enabled = true;
-                    btnUpd.Enabled = !(strback.Equals(comboBox2.Text + textBox1.Text + comboBox1.Text));
-                    button4.Enabled = true;
+                    btnUpd.Enabled = listView1.SelectedItems.Count > 0 && !(strback.Equals(comboBox2.Text + textBox1.Text + comboBox1.Text));
+                    button4.Enabled = listView1.SelectedItems.Count > 0;
                     return;
                 }
             }
@@ -249,6 +249,7 @@ namespace GSyncCalendar {
             // 
             // comboBox1
             // 
+            this.comboBox1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBox1.FormattingEnabled = true;
             this.comboBox1.Items.AddRange(new object[] {
             "分",
@@ -263,6 +264,7 @@ namespace GSyncCalendar {
             // 
             // comboBox2
             // 
+            this.comboBox2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBox2.FormattingEnabled = true;
             this.comboBox2.Items.AddRange(new object[] {
             "メール",

@@ -142,7 +142,16 @@ namespace GSyncCalendar.Tests
             ListView lv = (ListView)Helper.Get(f6, "listView1");
             Assert.Equal(new[] { "ポップアップ", "15", "分" },
                 new[] { lv.Items[0].Text, lv.Items[0].SubItems[1].Text, lv.Items[0].SubItems[2].Text });
+
+            // after 削除 no row is selected: a number typed in turns on 追加 only
+            Helper.Call(f6, "button4_Click", null, EventArgs.Empty);
+            ((TextBox)Helper.Get(f6, "textBox1")).Text = "5";
+            Assert.False(((Button)Helper.Get(f6, "button4")).Enabled || ((Button)Helper.Get(f6, "btnUpd")).Enabled);
+            // a unit typed in that is not one of the choices
+            ((ComboBox)Helper.Get(f6, "comboBox1")).Text = "週";
+            Helper.Call(f6, "button1_Click", null, EventArgs.Empty);
             f6.Close();
+            Assert.Equal("popup,5,Minutes", cd.getStr());
         }
     }
 }
