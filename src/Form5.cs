@@ -440,7 +440,7 @@ namespace GSyncCalendar
                 }
                 else if (ary[i].Length > 0)
                 {
-                    for (int j = 0; j < cols.Length; j++)
+                    for (int j = 0; j < cols.Length && j < idxs.Length; j++)
                     {
                         if (!cmbUpdate.Text.Equals("削除"))
                         {
@@ -490,7 +490,7 @@ namespace GSyncCalendar
                 {
                     continue;
                 }
-                for (int k = 0; k < cols.Length; k++)
+                for (int k = 0; k < cols.Length && k < idxs.Length; k++)
                 {
                     if (idxs[k] == 4 || idxs[k] == 5)
                     {
@@ -518,7 +518,7 @@ namespace GSyncCalendar
                             cd.sts = clsDate.int_6_delete;
                             continue;
                         }
-                        for(int k = 0; k < cols.Length; k++)
+                        for(int k = 0; k < cols.Length && k < idxs.Length; k++)
                         {
                             if (!getcd(cd, idxs[k]).Equals(cols[k]))
                             {
@@ -545,7 +545,7 @@ namespace GSyncCalendar
             clsDates cds = (clsDates)htMain["aryData_MainData"];
             datadetail calendarlist = (datadetail)htMain["calendarlist"];
             clsDate cd = new clsDate();
-            for (int k = 0; k < cols.Length; k++)
+            for (int k = 0; k < cols.Length && k < idxs.Length; k++)
             {
                 setcd(cd, idxs[k], cols[k]);
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using GSyncCalendar;
 using Xunit;
@@ -48,7 +49,8 @@ namespace GSyncCalendar.Tests
                 Form5 f5 = open(f1, "削除追加フラグ");
                 ArrayList said = Helper.Messages();
                 TextBox text = (TextBox)Helper.Get(f5, "textBox1");
-                text.Text = text.Text.Replace("打ち合わせ", "定例会");
+                // the edited row ends with a tab: one cell more than the header
+                text.Text = Regex.Replace(text.Text.Replace("打ち合わせ", "定例会"), "定例会[^\r\n]*", "$0\t");
                 Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
                 Assert.Empty(said);
                 Assert.Contains("定例会", server.Read());
