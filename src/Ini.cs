@@ -121,7 +121,11 @@ namespace GSyncCalendar
             sb2.Append((char)len);
             for (int i = 0; i < charArray.Length; i++)
             {
-                charArray[i] = (char)newint(charArray[i] + (i + 1) * len);
+                // 33～126以外の文字（空白、日本語など）はずらすと戻せないので、そのまま
+                if (charArray[i] >= 33 && charArray[i] <= 126)
+                {
+                    charArray[i] = (char)newint(charArray[i] + (i + 1) * len);
+                }
                 sb2.Append(charArray[i]);
 
             }
@@ -138,7 +142,10 @@ namespace GSyncCalendar
             StringBuilder sb2 = new StringBuilder();
             for (int i = 1; i < charArray.Length; i++)
             {
-                charArray[i] = (char)newint2(charArray[i] - len * i);
+                if (charArray[i] >= 33 && charArray[i] <= 126)
+                {
+                    charArray[i] = (char)newint2(charArray[i] - len * i);
+                }
                 sb2.Append(charArray[i]);
             }
             String ss = sb2.ToString();

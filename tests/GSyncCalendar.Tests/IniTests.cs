@@ -15,13 +15,13 @@ namespace GSyncCalendar.Tests
             Helper.Reset();
             Ini ini = new Ini("GSyncCalendar");
             ini.ht["AllMemo"] = "全体メモ";
-            ini.ht["password"] = ini.getpass("Pass=w0rd!");
+            ini.ht["password"] = ini.getpass("Pass=w0rd! パス");
             ini.setColors(new[] { -65536, 255 });
             ini.save();
 
             Ini back = new Ini("GSyncCalendar");
             Assert.Equal("全体メモ", back.get("AllMemo"));
-            Assert.Equal("Pass=w0rd!", back.getpass2(back.get("password")));
+            Assert.Equal("Pass=w0rd! パス", back.getpass2(back.get("password")));
             Assert.Equal(new[] { -65536, 255 }, back.getColors());
             back.setColors(null);
             Assert.Null(back.getColors());
