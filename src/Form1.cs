@@ -147,6 +147,7 @@ namespace GSyncCalendar
 
             System.DateTime dtmnow = DateTime.Now;
             Graphics gg = this.pictureBox1.CreateGraphics();
+            gg.Dispose();
             FontFamily[] ffs = FontFamily.Families;
             htMain["FontFamily"] = ffs;
             try
@@ -1144,7 +1145,11 @@ namespace GSyncCalendar
                     }
                 }
             }
-
+            font1.Dispose();
+            font2.Dispose();
+            font3.Dispose();
+            font4.Dispose();
+            pen1.Dispose();
         }
         public void paint()
         {
@@ -1164,6 +1169,7 @@ namespace GSyncCalendar
             cmbWeek.SetBounds(pictureBox1_Width - cmbWeek.Width, 0, cmbWeek.Width, cmbWeek.Height);
             if (pictureBox1_Width > 10 && pictureBox1_Height > 10)
             {
+                pictureBox1.Image?.Dispose();
                 pictureBox1.Image = new Bitmap(pictureBox1_Width, pictureBox1_Height);
                 Graphics grfx;
                 grfx = Graphics.FromImage(pictureBox1.Image);
@@ -1799,17 +1805,25 @@ namespace GSyncCalendar
 
                 this.Resize += new EventHandler(Form1_Resize);
 
-                int x = int.Parse(ini.get("x"));
-                int y = int.Parse(ini.get("y"));
-                int w = int.Parse(ini.get("w"));
-                int h = int.Parse(ini.get("h"));
-                if (ini.ht.ContainsKey("chkMinusXY"))
+                try
                 {
-                    this.SetBounds(x, y, w, h);
+                    int x = int.Parse(ini.get("x"));
+                    int y = int.Parse(ini.get("y"));
+                    int w = int.Parse(ini.get("w"));
+                    int h = int.Parse(ini.get("h"));
+                    if (ini.ht.ContainsKey("chkMinusXY"))
+                    {
+                        this.SetBounds(x, y, w, h);
+                    }
+                    else if (x > -10 && y > -10 && w > -10 && h > -10)
+                    {
+                        this.SetBounds(x, y, w, h);
+                    }
                 }
-                else if (x > -10 && y > -10 && w > -10 && h > -10)
+                catch
                 {
-                    this.SetBounds(x, y, w, h);
+                    // 初回起動（位置が未保存）
+                    this.SetBounds(50, 50, 640, 505);
                 }
                 string dir1 = Util.GetAppPath("img");
                 foreach (string str1 in Util.GetFileList(dir1))
@@ -2476,8 +2490,10 @@ namespace GSyncCalendar
             }
             if (e.ClickedItem.Text.Equals("印刷"))
             {
-                isClose = true;
-                Close();
+                contextMenuStrip2.Items.Clear();
+                contextMenuStrip2.Items.Add("一ヶ月印刷");
+                contextMenuStrip2.Items.Add("二ヶ月印刷");
+                contextMenuStrip2.Show(System.Windows.Forms.Cursor.Position);
             }
             if (e.ClickedItem.Text.Equals("受信"))
             {
@@ -2602,11 +2618,13 @@ namespace GSyncCalendar
             setDtm(false, 1);
             paintMain(pictmp.Width - 1, pictmp.Height - 1, tmp2, 1);
 
-            e.Graphics.DrawImage(pictmp, e.MarginBounds.X, e.MarginBounds.Y / 2, pictmp.Width, pictmp.Height);
+            e.Graphics.DrawImage(pictmp, e.MarginBounds.X, e.MarginBounds.Y, pictmp.Width, pictmp.Height);
             e.Graphics.DrawImage(pictmp2, e.MarginBounds.X, e.MarginBounds.Y+pictmp.Height, pictmp.Width, pictmp.Height);
             e.HasMorePages = false;
             tmp.Dispose();
             pictmp.Dispose();
+            tmp2.Dispose();
+            pictmp2.Dispose();
             setDtm(false, -1);
         }
         void pd_PrintPage_Old(object sender, System.Drawing.Printing.PrintPageEventArgs e)
@@ -2892,6 +2910,11 @@ namespace GSyncCalendar
                             {
                                 foreach (clsDate cdd in aryData)
                                 {
+                                    // 開始時刻の無い終日の予定は通知しない
+                                    if (cdd.timefrom.Length == 0)
+                                    {
+                                        continue;
+                                    }
                                     DateTime dtt = DateTime.ParseExact(cdd.datefrom + cdd.timefrom, "yyyyMMddHHmm", null);
                                     string ii = ini.get("cmbTimer");
                                     ii = ii.Substring(0, 2);

@@ -36,6 +36,9 @@ namespace GSyncCalendar.Tests
                 }
             }
             Assert.True(red);
+            // the next paint frees the picture it replaces
+            f1.paint2();
+            Assert.Throws<ArgumentException>(() => img.Width);
             f1.Close();
 
             Form1 f2 = new Form1();

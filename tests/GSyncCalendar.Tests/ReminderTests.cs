@@ -26,7 +26,9 @@ namespace GSyncCalendar.Tests
             timed.place = "会議室A";
             DateTime soon = now.AddMinutes(10);
             clsDate later = Helper.NewEvent("l", "電話", soon.ToString("yyyyMMdd"), soon.ToString("HHmm"), soon.ToString("HHmm"));
-            Helper.Events(f1).AddRange(new[] { allday, timed, later });
+            clsDate notime = Helper.NewEvent("n", "時刻なし", now.ToString("yyyyMMdd"), "", "");
+            notime.chkAll = true;
+            Helper.Events(f1).AddRange(new[] { notime, allday, timed, later });
 
             Helper.Call(f1, "timer1_Tick", null, EventArgs.Empty);
 
