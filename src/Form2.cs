@@ -195,6 +195,7 @@ namespace GSyncCalendar
             ArrayList list = new ArrayList();
             Form6 f6 = new Form6(ref cd, ref list);
             f6.ShowDialog();
+            f6.Dispose();
             if (list.Count > 0)
             {
                 save();

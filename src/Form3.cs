@@ -265,6 +265,7 @@ namespace GSyncCalendar
         {
             Form5 f5 = new Form5(htMain);
             f5.ShowDialog();
+            f5.Dispose();
         }
 
         private Control add(Control parent, Control c, string name, string text, int x, int y, int w)

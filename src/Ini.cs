@@ -196,7 +196,7 @@ namespace GSyncCalendar
                         else if (ss.StartsWith("password4=")) ht["password4"] = ss.Substring(10);
                         else if (ss.StartsWith("password5=")) ht["password5"] = ss.Substring(10);
                         else {
-                                String[] ss2 = ss.Split("=".ToCharArray());
+                                String[] ss2 = ss.Split("=".ToCharArray(), 2);
                                 if (ss2.Length == 2)
                                 {
                                        ht[ss2[0]] = ss2[1];

@@ -79,6 +79,8 @@ namespace GSyncCalendar
             String[] ss = s.Split("\r\n".ToCharArray());
             String keys = "";
             String[] names = new String[10];
+            names[2] = "                                        ";
+            names[3] = names[2];
             foreach (String se in ss)
             {
                 int i = se.IndexOf(":");
@@ -124,6 +126,7 @@ namespace GSyncCalendar
                               ToSW(keys, names);
                               names = new String[10];
                               names[2] = "                                        ";
+                              names[3] = names[2];
                       }
                    }                
                 }
@@ -202,6 +205,7 @@ namespace GSyncCalendar
             {
                 
             }
+            wc.Dispose();
         }
         
         public void ToSW(String title, String[] name)

@@ -51,6 +51,12 @@ namespace GSyncCalendar.Tests
             clsDate cd = (clsDate)Assert.Single(list);
             Assert.Equal(new[] { "天皇誕生日", "日本", "20261223", "20261224", "祝日" },
                 new[] { cd.title, cd.place, cd.datefrom, cd.dateto, cd.type });
+
+            // the reader of the .sch lines: an event of this month with no SUMMARY and no LOCATION
+            File.WriteAllText(file, File.ReadAllText(file).Replace("SUMMARY:天皇誕生日\r\nLOCATION:日本\r\n", "")
+                .Replace("2026122", DateTime.Now.ToString("yyyyMM") + "0"), Encoding.UTF8);
+            mail.GetType().GetMethod("ReadGmail", new[] { typeof(string) }).Invoke(mail, new object[] { file });
+            Assert.Single((ArrayList)Helper.Get(mail, "aryGmail"));
         }
     }
 }
