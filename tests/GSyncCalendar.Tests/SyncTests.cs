@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Net.Http;
+using System.Threading;
+using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using GSyncCalendar;
 using Xunit;
@@ -79,6 +82,44 @@ namespace GSyncCalendar.Tests
                 Assert.Equal(clsDate.int_3_update, Helper.Event(f1, "変更").sts);
                 Assert.NotNull(Helper.Event(f1, "休み"));
                 Assert.Equal(252, Helper.Events(f1).Count);
+                f1.Dispose();
+            }
+        }
+
+        // records the thread of each change
+        class WatchedList : ArrayList
+        {
+            public ArrayList threads = new ArrayList();
+
+            public override int Add(object value)
+            {
+                threads.Add(Thread.CurrentThread);
+                return base.Add(value);
+            }
+
+            public override void RemoveAt(int index)
+            {
+                threads.Add(Thread.CurrentThread);
+                base.RemoveAt(index);
+            }
+        }
+
+        [Fact]
+        public void ReceiveOnTheSyncThreadChangesTheEventsOnTheWindowsThread()
+        {
+            using (Server server = new Server(Store))
+            {
+                Form1 f1 = start(server);
+                WatchedList events = new WatchedList();
+                ((clsDates)Helper.Main(f1)["aryData_MainData"]).aryData = events;
+                f1.start_new_thread(Helper.ThisMonth);
+                for (int i = 0; i < 200 && !(bool)Helper.Get(f1, "isthreadstart"); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Equal(3, events.Count);
+                Assert.All(events.threads.ToArray(), t => Assert.Same(Thread.CurrentThread, t));
                 f1.Dispose();
             }
         }
