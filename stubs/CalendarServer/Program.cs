@@ -1,10 +1,10 @@
 // Stand-in for Google Calendar's server and Google sign-in, for runs and tests on this machine.
 // Usage: CalendarServer.exe PORT STORE.json APPDIR
 // Serves on http://127.0.0.1:PORT/calendar/v3/ the calendar list, a calendar's events between timeMin and
-// timeMax (250 a page, the next page by pageToken), and insert, update and delete of an event; calendars and events are kept in STORE.json, read at
-// start and written on each change. At start it writes into APPDIR the token of user "work" in
-// FileDataStore's form (token/) and a client_secret.json, so that sign-in needs no browser; a request
-// without that token gets 401.
+// timeMax (250 a page, the next page by pageToken), and insert, update and delete of an event; calendars
+// and events are kept in STORE.json, read at start and written on each change. At start it writes into
+// APPDIR the token of user "work" in FileDataStore's form (token/) and a client_secret.json, so that sign-in
+// needs no browser; a request without that token gets 401.
 using System;
 using System.IO;
 using System.IO.Compression;

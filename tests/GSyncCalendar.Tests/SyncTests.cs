@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using System.Text.RegularExpressions;
 using GSyncCalendar;
 using Xunit;
 
