@@ -1936,7 +1936,7 @@ namespace GSyncCalendar
                 }
             }
             cg.g_readstart_after(str, intcnt);
-            Invoke(new SetFocusDelegate(cg.delaryExecute));
+            Invoke(new MethodInvoker(cg.delaryExecute));
         }
 
         public string getPassward(string login)
@@ -1983,7 +1983,7 @@ namespace GSyncCalendar
             System.Collections.ArrayList delist = new System.Collections.ArrayList();
             System.Collections.ArrayList ymlist = new System.Collections.ArrayList();
             System.Collections.ArrayList aryCopy = null;
-            Invoke(new SetFocusDelegate(() => aryCopy = new System.Collections.ArrayList(aryData)));
+            Invoke(new MethodInvoker(() => aryCopy = new System.Collections.ArrayList(aryData)));
             for (int i = 0; i < aryCopy.Count; i++)
             {
                 clsDate cd2 = (clsDate)aryCopy[i];
@@ -2068,7 +2068,7 @@ namespace GSyncCalendar
             foreach (clsDate cdpp in delist)
             {
                 cdpp.sts = clsDate.int_6_delete;
-                Invoke(new SetFocusDelegate(() => aryData.Remove(cdpp)));
+                Invoke(new MethodInvoker(() => aryData.Remove(cdpp)));
                 string ym = cdpp.datefrom.Substring(0, 6) + "\t" + cdpp.type + "\t" + cdpp.CalendarListEntryID;
                 if(!ymlist.Contains (ym))
                     ymlist.Add(ym);
@@ -2081,7 +2081,7 @@ namespace GSyncCalendar
                 string[] buf2 = buf.Split("\t".ToCharArray());
                 if (!htDate.ContainsKey(buf2[0]))
                 {
-                    Invoke(new SetFocusDelegate(() => setAryData(buf2[0])));
+                    Invoke(new MethodInvoker(() => setAryData(buf2[0])));
                 }
                 DateTime dttmp = DateTime.ParseExact(buf2[0] + "01", "yyyyMMdd", null);
                 DateTime dttmp2 = dttmp.AddMonths(1).AddMinutes(-1);
@@ -2093,10 +2093,10 @@ namespace GSyncCalendar
                     cg.g_readstart(null, buf2[0], ymint);
                 }
 
-                Invoke(new SetFocusDelegate(() => cd2_.deleteMonth(buf2[0], buf2[1], false, ymint)));
+                Invoke(new MethodInvoker(() => cd2_.deleteMonth(buf2[0], buf2[1], false, ymint)));
             }
 
-            Invoke(new SetFocusDelegate(cd2_.setLocalColor));
+            Invoke(new MethodInvoker(cd2_.setLocalColor));
         }
         private void startthread(string str)
         {
@@ -2186,7 +2186,7 @@ namespace GSyncCalendar
                         {
                             threadread(str);
                             ini_month.ht[str] = DateTime.Now.ToString("yyyyMMddHHmm");
-                            Invoke(new SetFocusDelegate(() => setNotifyIcon(str)));
+                            Invoke(new MethodInvoker(() => setNotifyIcon(str)));
                         }
                     }
                     lock (AryThread)
@@ -2220,14 +2220,13 @@ namespace GSyncCalendar
             }
             ThreadMethod();
         }
-        delegate void SetFocusDelegate();
         string teststr = "";
         public void this_setText1(string str)
         {
             teststr = str;
             try
             {
-                this.Invoke(new SetFocusDelegate(this_setText2));
+                this.Invoke(new MethodInvoker(this_setText2));
             }
             catch
             {
