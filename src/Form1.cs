@@ -2173,9 +2173,9 @@ namespace GSyncCalendar
             this_setText1("同期開始");
             try
             {
-                for (int i = 0; i < AryThread.Count; i--, i++)
+                while (AryThread.Count > 0)
                 {
-                    string str = AryThread[i].ToString();
+                    string str = AryThread[0].ToString();
                     if (str.Equals("1"))
                     {
                         threadadd();
@@ -2352,7 +2352,7 @@ namespace GSyncCalendar
                     isthreadstart = false;
                     ErrThreadMethod = false;
                     System.Threading.Thread _Thread = new System.Threading.Thread(
-                       (System.Threading.ThreadStart)(new System.Threading.ThreadStart(ThreadMethod)));
+                       new System.Threading.ThreadStart(ThreadMethod));
                     _Thread.Start();
                 }
             }
