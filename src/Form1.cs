@@ -2074,8 +2074,7 @@ namespace GSyncCalendar
                     ymlist.Add(ym);
                 htGoogleAccount[cdpp.user] = getPassward(cdpp.user);
             }
-            clsDates cd2_ = (clsDates)htMain["aryData_MainData"];
-            Util.debugout2("D:" + cd2_.aryData.Count.ToString());
+            Util.debugout2("D:" + cd.aryData.Count.ToString());
             foreach (string buf in ymlist)
             {
                 string[] buf2 = buf.Split("\t".ToCharArray());
@@ -2083,9 +2082,6 @@ namespace GSyncCalendar
                 {
                     Invoke(new MethodInvoker(() => setAryData(buf2[0])));
                 }
-                DateTime dttmp = DateTime.ParseExact(buf2[0] + "01", "yyyyMMdd", null);
-                DateTime dttmp2 = dttmp.AddMonths(1).AddMinutes(-1);
-
                 int ymint = int.Parse(System.DateTime.Now.ToString("mmssfff"));
 
                 foreach (string userkey in htGoogleAccount.Keys)
@@ -2093,10 +2089,10 @@ namespace GSyncCalendar
                     cg.g_readstart(null, buf2[0], ymint);
                 }
 
-                Invoke(new MethodInvoker(() => cd2_.deleteMonth(buf2[0], buf2[1], false, ymint)));
+                Invoke(new MethodInvoker(() => cd.deleteMonth(buf2[0], buf2[1], false, ymint)));
             }
 
-            Invoke(new MethodInvoker(cd2_.setLocalColor));
+            Invoke(new MethodInvoker(cd.setLocalColor));
         }
         private void startthread(string str)
         {
