@@ -500,7 +500,6 @@ namespace GSyncCalendar
             System.Drawing.Font font3 = new System.Drawing.Font("ＭＳ Ｐ ゴシック",float.Parse (ini.ht["fontD"]?.ToString()??""));
             System.Drawing.Font font4 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", float.Parse(ini.ht["fontD"]?.ToString() ?? ""), FontStyle.Bold | FontStyle.Italic);
             System.Drawing.Font font2 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", 15);
-            System.Drawing.Pen pen1 = new System.Drawing.Pen(Color.Magenta) ;
 
             System.Drawing.SolidBrush bkcolor_Btn = getSolidBrush(ini.get("BtnHBck"));
             System.Drawing.SolidBrush bkcolor_other = getSolidBrush(ini.get("BtnOther"));
@@ -560,7 +559,6 @@ namespace GSyncCalendar
 
             System.Drawing.SizeF size2 = grfx.MeasureString("0", font3, 1000, hou);
             System.Drawing.SizeF size3 = grfx.MeasureString("00", font3, 1000, hou);
-            int startx = pictureBox1_Width / 2;
             int widthx = 50;
             int widthsx = 20;
             int widtha = pictureBox1_Width / 2 - (int)size1.Width / 2 - widthsx - widthx - widthsx - widthx;
@@ -1149,7 +1147,6 @@ namespace GSyncCalendar
             font2.Dispose();
             font3.Dispose();
             font4.Dispose();
-            pen1.Dispose();
         }
         public void paint()
         {
@@ -1671,7 +1668,6 @@ namespace GSyncCalendar
             System.Collections.ArrayList aryData = cd.aryData;
             foreach (string strym in htDate.Keys)
             {
-                int idx = (int.Parse(strym) * 10000) + 1;
                 datadetail ad = (datadetail)htDate[strym];
                 ad.ary0.Clear();
                 ad.ary1.Clear();
@@ -1682,7 +1678,6 @@ namespace GSyncCalendar
                     {
                         string[] ay = cdp.getStrs();
                         ad.update(ay, cdp.getStr());
-                        idx++;
                     }
                 }
                 ad.save();
@@ -1914,17 +1909,11 @@ namespace GSyncCalendar
                 htMain["googlelink"] = cg;
             }
             string[] LOGINS = new string[5];
-            string[] PASSWORD = new string[5];
             LOGINS[0] = ini.get("login");
             LOGINS[1] = ini.get("login1");
             LOGINS[2] = ini.get("login2");
             LOGINS[3] = ini.get("login3");
             LOGINS[4] = ini.get("login4");
-            PASSWORD[0] = ini.get("password");
-            PASSWORD[1] = ini.get("password1");
-            PASSWORD[2] = ini.get("password2");
-            PASSWORD[3] = ini.get("password3");
-            PASSWORD[4] = ini.get("password4");
             cg.delaryinit();
 
             int intcnt = int.Parse(System.DateTime.Now.ToString("mmssfff"));
@@ -2885,8 +2874,6 @@ namespace GSyncCalendar
                 {
                     string ymd = System.DateTime.Now.ToString("yyyyMMdd");
                     string ymd2 = System.DateTime.Now.ToString("HHmm");
-                    System.DateTime dtm = System.DateTime.Now.AddMinutes(60);
-                    string ymd3 = dtm.ToString("HHmm");
 
                     clsDates cd = (clsDates)htMain["aryData_MainData"];
                     Util.debugout2("F:" + cd.aryData.Count.ToString());
@@ -2976,7 +2963,7 @@ namespace GSyncCalendar
                             System.Diagnostics.Process.Start(Path.Combine(Util.GetAppPath(), "BottomRightMessage.exe"));
                         }
                     }
-                    dtm = System.DateTime.Now;
+                    System.DateTime dtm = System.DateTime.Now;
                     int cnt123 = int.Parse(dtm.ToString("ss"));
                     cnt123 = 62 - cnt123;
                     timer1.Interval = cnt123 * 1000;
