@@ -243,11 +243,11 @@ namespace GSyncCalendar
                 ini.ht["fontD"] = "10";
             }
 
-            foreach (string i in ini.ht.Keys)
+            foreach (string key in ini.ht.Keys)
             {
-                if (i.StartsWith("_c"))
+                if (key.StartsWith("_c"))
                 {
-                    htDayColor.Add(i.Substring(2), ini.ht[i]?.ToString() ?? "");
+                    htDayColor.Add(key.Substring(2), ini.get(key));
                 }
             }
             pictureBox1.BackColor = Color.FromArgb(int.Parse(ini.ht["BtnOut"].ToString()));
@@ -497,8 +497,8 @@ namespace GSyncCalendar
             string srt2 = System.DateTime.Now.ToString("yyyyMMdd");
 
             System.Drawing.Font font1 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", 10);
-            System.Drawing.Font font3 = new System.Drawing.Font("ＭＳ Ｐ ゴシック",float.Parse (ini.ht["fontD"]?.ToString()??""));
-            System.Drawing.Font font4 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", float.Parse(ini.ht["fontD"]?.ToString() ?? ""), FontStyle.Bold | FontStyle.Italic);
+            System.Drawing.Font font3 = new System.Drawing.Font("ＭＳ Ｐ ゴシック",float.Parse(ini.get("fontD")));
+            System.Drawing.Font font4 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", float.Parse(ini.get("fontD")), FontStyle.Bold | FontStyle.Italic);
             System.Drawing.Font font2 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", 15);
 
             System.Drawing.SolidBrush bkcolor_Btn = getSolidBrush(ini.get("BtnHBck"));
@@ -792,7 +792,7 @@ namespace GSyncCalendar
                 string date1 = workDtm.ToString("yyyyMMdd");
                 if (htDayColor.ContainsKey(date1))
                 {
-                    curbkcolor=getSolidBrush(htDayColor[date1]?.ToString()??"");
+                    curbkcolor=getSolidBrush((string)htDayColor[date1]);
                 }
                 else if (htDays.ContainsKey(workDtm.Day))
                 {
