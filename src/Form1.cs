@@ -493,8 +493,8 @@ namespace GSyncCalendar
                 day_cnt += 7;
                 height_cnt++;
             }
-            string srt1 = workDtm.ToString("yyyyMMdd");
-            string srt2 = System.DateTime.Now.ToString("yyyyMMdd");
+            string firstday = workDtm.ToString("yyyyMMdd");
+            string today = System.DateTime.Now.ToString("yyyyMMdd");
 
             System.Drawing.Font font1 = new System.Drawing.Font("ＭＳ Ｐ ゴシック", 10);
             System.Drawing.Font font3 = new System.Drawing.Font("ＭＳ Ｐ ゴシック",float.Parse(ini.get("fontD")));
@@ -705,8 +705,8 @@ namespace GSyncCalendar
             }
 
             System.Collections.ArrayList aryData = ((clsDates)htMain["aryData_MainData"]).aryData;
-            System.Collections.ArrayList lsit2cur = new System.Collections.ArrayList();
-            System.Collections.ArrayList lsit3cur = new System.Collections.ArrayList();
+            System.Collections.ArrayList list1day = new System.Collections.ArrayList();
+            System.Collections.ArrayList listfukusuday = new System.Collections.ArrayList();
             for (int i = 0; i < aryData.Count; i++)
             {
                 clsDate cd = (clsDate)aryData[i];
@@ -722,7 +722,7 @@ namespace GSyncCalendar
                 {
                     if (cd.place != null && cd.sts != clsDate.int_6_delete)
                     {
-                        if (cd.place.Equals(AllMemo) || (cd.place.Equals(AtoDay) && cd.datefrom.CompareTo(srt2) >= 0))
+                        if (cd.place.Equals(AllMemo) || (cd.place.Equals(AtoDay) && cd.datefrom.CompareTo(today) >= 0))
                         {
                             string allmemomsg = null;
                             if (cd.place.Equals(AllMemo))
@@ -731,9 +731,9 @@ namespace GSyncCalendar
                             }
                             else
                             {
-                                TimeSpan ts = DateTime.ParseExact(cd.datefrom, "yyyyMMdd", null) - DateTime.ParseExact(srt2, "yyyyMMdd", null);
+                                TimeSpan ts = DateTime.ParseExact(cd.datefrom, "yyyyMMdd", null) - DateTime.ParseExact(today, "yyyyMMdd", null);
                                 allmemomsg = cd.title + "まであと " + ts.Days.ToString() + " 日";
-                                lsit2cur.Add(cd);
+                                list1day.Add(cd);
                             }
                             string[] ary = allmemomsg.Split("\n".ToCharArray());
                             int gyousuubakari = 0;
@@ -769,17 +769,17 @@ namespace GSyncCalendar
                         }
                         else
                         {
-                            lsit2cur.Add(cd);
+                            list1day.Add(cd);
                         }
                     }
                     else
                     {
-                        lsit2cur.Add(cd);
+                        list1day.Add(cd);
                     }
                 }
                 else
                 {
-                    lsit3cur.Add(cd);
+                    listfukusuday.Add(cd);
                 }
 
             }
@@ -878,9 +878,9 @@ namespace GSyncCalendar
 
 
                 string titles = "";
-                for (int j = 0; j < lsit3cur.Count; j++)
+                for (int j = 0; j < listfukusuday.Count; j++)
                 {
-                    clsDate cd = (clsDate)lsit3cur[j];
+                    clsDate cd = (clsDate)listfukusuday[j];
                     if ((cd.datefrom.CompareTo(date1) <= 0 && cd.dateto.CompareTo(date1) >= 0)
                         && calendarlist.get_from_0_to_1(cd.CalendarListEntryID, 5).Equals("1"))
                     {
@@ -891,9 +891,9 @@ namespace GSyncCalendar
 
                 }
                 //一日(全日含む)
-                for (int j = 0; j < lsit2cur.Count; j++)
+                for (int j = 0; j < list1day.Count; j++)
                 {
-                    clsDate cd = (clsDate)lsit2cur[j];
+                    clsDate cd = (clsDate)list1day[j];
                     if ((cd.datefrom.Equals(date1))
                         && calendarlist.get_from_0_to_1(cd.CalendarListEntryID, 5).Equals("1"))
                     {
@@ -913,10 +913,10 @@ namespace GSyncCalendar
 
                 }
                 //別月
-                for (int j = 0; j < lsit3cur.Count; j++)
+                for (int j = 0; j < listfukusuday.Count; j++)
                 {
                     bool isdraw = true;
-                    clsDate cd = (clsDate)lsit3cur[j];
+                    clsDate cd = (clsDate)listfukusuday[j];
                     if ((cd.datefrom.CompareTo(date1) <= 0 && cd.dateto.CompareTo(date1) >= 0)
                         && calendarlist.get_from_0_to_1(cd.CalendarListEntryID, 6).Equals("1"))
                     {
@@ -944,9 +944,9 @@ namespace GSyncCalendar
                 }
                 
                 //別月
-                for (int j = 0; j < lsit3cur.Count; j++)
+                for (int j = 0; j < listfukusuday.Count; j++)
                 {
-                    clsDate cd = (clsDate)lsit3cur[j];
+                    clsDate cd = (clsDate)listfukusuday[j];
                     if (htgyou.ContainsKey(cd.eventID))
                     {
                         continue;
@@ -966,10 +966,10 @@ namespace GSyncCalendar
 
                 }
                 //一日(全日含む)
-                for (int j = 0; j < lsit2cur.Count; j++)
+                for (int j = 0; j < list1day.Count; j++)
                 {
                     bool isdraw = true;
-                    clsDate cd = (clsDate)lsit2cur[j];
+                    clsDate cd = (clsDate)list1day[j];
                     if ((cd.datefrom.Equals(date1)))
                     {
                         int seq = getSeq(aryData, cd);
@@ -1045,21 +1045,21 @@ namespace GSyncCalendar
                 if (gyouheight2 == gyouheight_15)
                 {
                     System.Collections.ArrayList tmplist = new System.Collections.ArrayList();
-                    System.Collections.Hashtable hbuf10 = new System.Collections.Hashtable();
+                    System.Collections.Hashtable htPosImg = new System.Collections.Hashtable();
                     foreach (string key in htImg.Keys)
                     {
                         int n = titles.IndexOf(key);
                         if (n >= 0)
                         {
                             tmplist.Add(n);
-                            hbuf10[n] = htImg[key];
+                            htPosImg[n] = htImg[key];
                         }
                     }
                     tmplist.Sort();
                     int startx2 = widthint + (int)curSize3.Width;
                     foreach (int n in tmplist)
                     {
-                        System.Drawing.Image img = (System.Drawing.Image)hbuf10[n];
+                        System.Drawing.Image img = (System.Drawing.Image)htPosImg[n];
                         grfx.DrawImage(img, startx2, intheight);
                         startx2 += img.Size.Width + 1;
                     }
@@ -1087,14 +1087,14 @@ namespace GSyncCalendar
                     intheight += height;
                 }
             }
-            for (int i = 0; i < lsit3cur.Count; i++)
+            for (int i = 0; i < listfukusuday.Count; i++)
             {
-                clsDate cd = (clsDate)lsit3cur[i];
+                clsDate cd = (clsDate)listfukusuday[i];
                 if (calendarlist.get_from_0_to_1(cd.CalendarListEntryID, 6).Equals("1"))
                 {
-                    if (srt1.CompareTo(cd.datefrom) > 0)
+                    if (firstday.CompareTo(cd.datefrom) > 0)
                     {
-                        setfukusuday(cd, aryData, width, gyouheight2, grfx, bkcolor_cur2, bkcolor_days, srt1,isgamen);
+                        setfukusuday(cd, aryData, width, gyouheight2, grfx, bkcolor_cur2, bkcolor_days, firstday,isgamen);
                     }
                     else
                     {
@@ -1108,9 +1108,9 @@ namespace GSyncCalendar
             {
                 int mouseokflg = 0;
                 clsDate cdSelect = null;
-                for (int i = 0; i < lsit2cur.Count; i++)
+                for (int i = 0; i < list1day.Count; i++)
                 {
-                    cdSelect = (clsDate)lsit2cur[i];
+                    cdSelect = (clsDate)list1day[i];
                     int seq = getSeq(aryData, cdSelect);
                     if (curent_ary2Int[0] == seq)
                     {
@@ -1121,9 +1121,9 @@ namespace GSyncCalendar
                 if (mouseokflg == 0)
                 {
 
-                    for (int i = 0; i < lsit3cur.Count; i++)
+                    for (int i = 0; i < listfukusuday.Count; i++)
                     {
-                        cdSelect = (clsDate)lsit3cur[i];
+                        cdSelect = (clsDate)listfukusuday[i];
                         int seq = getSeq(aryData, cdSelect);
                         if (curent_ary2Int[0] == seq)
                         {
@@ -1393,8 +1393,8 @@ namespace GSyncCalendar
                 System.DateTime tt1 = System.DateTime.ParseExact(cd.dateto, "yyyyMMdd", null);
                 System.DateTime tt2 = System.DateTime.ParseExact(date, "yyyyMMdd", null);
                 System.TimeSpan ts = tt1 - tt2;
-                int wwwwa = ts.Days + 1;
-                int widthtmp = width * wwwwa;
+                int daycnt = ts.Days + 1;
+                int widthtmp = width * daycnt;
                 if (isgamen == 2)
                 {
                     grfx.DrawRectangle(System.Drawing.Pens.LightGray, hw2[0], hw2[1], widthtmp - 2, heightint - 1);
@@ -1441,10 +1441,9 @@ namespace GSyncCalendar
                         ii = 0;
                     }
                 }
-                if (wwwwa - 1 > ii)
+                if (daycnt - 1 > ii)
                 {
-                    int ssss = (ii + 1);
-                    setfukusuday(cd, aryData, width, heightint, grfx, brush_cur, brush_days, dtm1.AddDays(ssss).ToString("yyyyMMdd"),isgamen);
+                    setfukusuday(cd, aryData, width, heightint, grfx, brush_cur, brush_days, dtm1.AddDays(ii + 1).ToString("yyyyMMdd"),isgamen);
                 }
             }
         }
@@ -2964,9 +2963,9 @@ namespace GSyncCalendar
                         }
                     }
                     System.DateTime dtm = System.DateTime.Now;
-                    int cnt123 = int.Parse(dtm.ToString("ss"));
-                    cnt123 = 62 - cnt123;
-                    timer1.Interval = cnt123 * 1000;
+                    int sec = int.Parse(dtm.ToString("ss"));
+                    sec = 62 - sec;
+                    timer1.Interval = sec * 1000;
                 }
             }
             catch
