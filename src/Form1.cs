@@ -2204,10 +2204,10 @@ namespace GSyncCalendar
             }
             ThreadMethod();
         }
-        string teststr = "";
+        string textstr = "";
         public void this_setText1(string str)
         {
-            teststr = str;
+            textstr = str;
             try
             {
                 this.Invoke(new MethodInvoker(this_setText2));
@@ -2219,7 +2219,7 @@ namespace GSyncCalendar
         }
         public void this_setText2()
         {
-            this_setText2(teststr);
+            this_setText2(textstr);
         }
         public void this_setText2(string str)
         {
@@ -2356,19 +2356,19 @@ namespace GSyncCalendar
             }
         }
 
-        public void calendarlist_addupdate(datadetail calendarlis_, string _feedUri, string cd_type, string tp, string usr)
+        public void calendarlist_addupdate(datadetail list, string _feedUri, string cd_type, string tp, string usr)
         {
             string[] buf;
             string nen;
-            if (calendarlis_.get(_feedUri,out buf,out nen) == -1)
+            if (list.get(_feedUri,out buf,out nen) == -1)
             {
                 bool ispp = false;
-                for (int i = 0; i < calendarlis_.ary0.Count; i++)
+                for (int i = 0; i < list.ary0.Count; i++)
                 {
-                    if (calendarlis_.get_1(i, 1).Equals(cd_type))
+                    if (list.get_1(i, 1).Equals(cd_type))
                     {
-                        buf = (string[])(calendarlis_.ary1[i]);
-                        calendarlis_.delete(buf[0]);
+                        buf = (string[])(list.ary1[i]);
+                        list.delete(buf[0]);
                         ispp = true;
                         break;
                     }
@@ -2377,23 +2377,23 @@ namespace GSyncCalendar
                 {
                     buf = new string[20];
                     nen = "";
-                    if (calendarlis_.ary0.Count == 0)
+                    if (list.ary0.Count == 0)
                     {
                         buf[3] = System.Drawing.Color.Blue.ToArgb().ToString();
                     }
-                    else if (calendarlis_.ary0.Count == 1)
+                    else if (list.ary0.Count == 1)
                     {
                         buf[3] = System.Drawing.Color.Orange.ToArgb().ToString();
                     }
-                    else if (calendarlis_.ary0.Count == 2)
+                    else if (list.ary0.Count == 2)
                     {
                         buf[3] = System.Drawing.Color.Green.ToArgb().ToString();
                     }
-                    else if (calendarlis_.ary0.Count == 3)
+                    else if (list.ary0.Count == 3)
                     {
                         buf[3] = System.Drawing.Color.Purple.ToArgb().ToString();
                     }
-                    else if (calendarlis_.ary0.Count == 4)
+                    else if (list.ary0.Count == 4)
                     {
                         buf[3] = System.Drawing.Color.Brown.ToArgb().ToString();
                     }
@@ -2417,7 +2417,7 @@ namespace GSyncCalendar
             buf[1] = cd_type;
             buf[2] = tp;
             buf[14] = usr;
-            calendarlis_.update(buf, nen);
+            list.update(buf, nen);
         }
         
 
@@ -2815,34 +2815,33 @@ namespace GSyncCalendar
                     else if ((ModifierKeys & Keys.Control) == Keys.Control)
                     {
                         htMain["isupdate"] = true;
-                        clsDates aryData_MainData2 = (clsDates)htMain["aryData_MainData"];
+                        clsDates cds = (clsDates)htMain["aryData_MainData"];
 
-                        clsDate cd11 = new clsDate();
-                        cd11.sts = clsDate.int_5_new;
-                        cd11.eventID = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
-                        cd11.title = cd1.title;
-                        cd11.data = cd1.data;
-                        cd11.place = cd1.place;
-                        cd11.datefrom = DtmMove1;
-                        cd11.dateto = DtmMove1;
-                        cd11.timefrom = cd1.timefrom;
-                        cd11.timeto = cd1.timeto;
-                        cd11.chkAll = cd1.chkAll;
-                        cd11.readOnly = cd1.readOnly;
-                        cd11.type = cd1.type;
-                        cd11.idx = 0;
-                        cd11.user = cd1.user;
-                        cd11.CalendarListEntryID = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + cd11.type;
-                        datadetail buf = (datadetail)htMain["calendarlist"];
-                        for (int iii = 0; iii < buf.ary0.Count; iii++)
+                        clsDate cdCopy = new clsDate();
+                        cdCopy.sts = clsDate.int_5_new;
+                        cdCopy.eventID = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
+                        cdCopy.title = cd1.title;
+                        cdCopy.data = cd1.data;
+                        cdCopy.place = cd1.place;
+                        cdCopy.datefrom = DtmMove1;
+                        cdCopy.dateto = DtmMove1;
+                        cdCopy.timefrom = cd1.timefrom;
+                        cdCopy.timeto = cd1.timeto;
+                        cdCopy.chkAll = cd1.chkAll;
+                        cdCopy.readOnly = cd1.readOnly;
+                        cdCopy.type = cd1.type;
+                        cdCopy.idx = 0;
+                        cdCopy.user = cd1.user;
+                        cdCopy.CalendarListEntryID = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + cdCopy.type;
+                        for (int i = 0; i < calendarlist.ary0.Count; i++)
                         {
-                            if (buf.get_1(iii, 1).Equals(cd11.type))
+                            if (calendarlist.get_1(i, 1).Equals(cdCopy.type))
                             {
-                                cd11.CalendarListEntryID = buf.get_1(iii, 0);
+                                cdCopy.CalendarListEntryID = calendarlist.get_1(i, 0);
                             }
                         }
-                        aryData_MainData2.add(cd11);
-                        aryData_MainData2.sort();
+                        cds.add(cdCopy);
+                        cds.sort();
                     }
                     else
                     {

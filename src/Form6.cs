@@ -25,11 +25,11 @@ namespace GSyncCalendar {
         private clsDate cd_F6 = null;
         private System.Collections.ArrayList fm2_return = null;
         private string strback = "";
-        public Form6(ref clsDate cd__, ref System.Collections.ArrayList f2)
+        public Form6(ref clsDate cd, ref System.Collections.ArrayList f2)
         {
             this.InitializeComponent();
             this.fm2_return = f2;
-            this.cd_F6 = cd__;
+            this.cd_F6 = cd;
 
             ht["日"] = "Days";
             ht["分"] = "Minutes";
