@@ -1511,12 +1511,12 @@ namespace GSyncCalendar
             {
                 if (!cd.datefrom.Equals(cd.dateto))
                 {
-                    retstr = retstr + "\n" + Util.getDataStr(cd.datefrom) + "-" + Util.getDataStr(cd.dateto);
+                    retstr = retstr + "\n" + Util.getDateStr(cd.datefrom) + "-" + Util.getDateStr(cd.dateto);
                 }
             }
             else
             {
-                retstr = retstr + "\n" + Util.getDataStr(cd.datefrom) + " " + Util.getTimeStr(cd.timefrom) + "-" + Util.getDataStr(cd.dateto) + " " +
+                retstr = retstr + "\n" + Util.getDateStr(cd.datefrom) + " " + Util.getTimeStr(cd.timefrom) + "-" + Util.getDateStr(cd.dateto) + " " +
                     Util.getTimeStr(cd.timeto);
             }
             if (cd.place != null && cd.place.Length > 0)
@@ -1537,7 +1537,7 @@ namespace GSyncCalendar
             {
                 if (!cd.datefrom.Equals(cd.dateto))
                 {
-                    retstr = Util.getDataStr(cd.datefrom) + "-" + Util.getDataStr(cd.dateto);
+                    retstr = Util.getDateStr(cd.datefrom) + "-" + Util.getDateStr(cd.dateto);
                 }
             }
             else
@@ -1548,7 +1548,7 @@ namespace GSyncCalendar
                 }
                 else
                 {
-                    retstr = Util.getDataStr(cd.datefrom) + " " + Util.getTimeStr(cd.timefrom);
+                    retstr = Util.getDateStr(cd.datefrom) + " " + Util.getTimeStr(cd.timefrom);
                 }
                 retstr = retstr + "-";
                 if (datestr.Equals(cd.dateto))
@@ -1557,7 +1557,7 @@ namespace GSyncCalendar
                 }
                 else
                 {
-                    retstr = retstr + Util.getDataStr(cd.dateto) + " " +
+                    retstr = retstr + Util.getDateStr(cd.dateto) + " " +
                         Util.getTimeStr(cd.timeto);
                 }
             }

@@ -27,7 +27,7 @@ namespace GSyncCalendar
                     {
                         File.Delete(fname);
                     }
-                    getGmai(ss, fname);
+                    getGmail(ss, fname);
                     ReadGmail(fname);
                 }
             }
@@ -194,7 +194,7 @@ namespace GSyncCalendar
             }
         }
 
-        public void getGmai(String url, String file)
+        public void getGmail(String url, String file)
         {
             WebClient wc = new WebClient();
             try
