@@ -647,7 +647,7 @@ namespace GSyncCalendar
                 //前ボタン
                 grfx.FillRectangle(bkcolor_Btn, widtha, 0, widthx, size1.Height);
                 Add_aryInt_ixyhw(widtha, 0, widthx, (int)size1.Height, -1, 2);
-                grfx.DrawString("<<", font2, getSolidBrush(bkcolor_Head, -1), widtha + widthx / 2 - gyouheight_15, 0);
+                grfx.DrawString("<<", font2, getSolidBrush(bkcolor_Head, -1), widtha + widthx / 2 - 15, 0);
             }
             widtha += widthsx + widthx;
             if (isgamen == 0 || isgamen == 2)
@@ -673,7 +673,7 @@ namespace GSyncCalendar
                 widtha += widthsx + widthx;
                 grfx.FillRectangle(bkcolor_Btn, widtha, 0, widthx, size1.Height);
                 Add_aryInt_ixyhw(widtha, 0, widthx, (int)size1.Height, -4, 2);
-                grfx.DrawString(">>", font2, getSolidBrush(bkcolor_Head, -4), widtha + widthx / 2 - gyouheight_15, 0);
+                grfx.DrawString(">>", font2, getSolidBrush(bkcolor_Head, -4), widtha + widthx / 2 - 15, 0);
             }
             else
             {
