@@ -2794,7 +2794,10 @@ namespace GSyncCalendar
                     clsDate cd1 = (clsDate)aryData[no1];
                     if ((ModifierKeys & Keys.Shift) == Keys.Shift)
                     {
-                        cd1.sts = clsDate.int_3_update;
+                        if (cd1.sts != clsDate.int_5_new)
+                        {
+                            cd1.sts = clsDate.int_3_update;
+                        }
                         if (cd1.datefrom.CompareTo(DtmMove1) > 0)
                         {
                             cd1.datefrom = DtmMove1;
@@ -2845,7 +2848,10 @@ namespace GSyncCalendar
                     }
                     else
                     {
-                        cd1.sts = clsDate.int_3_update;
+                        if (cd1.sts != clsDate.int_5_new)
+                        {
+                            cd1.sts = clsDate.int_3_update;
+                        }
                         cd1.datefrom = DtmMove1;
                         cd1.dateto = DtmMove1;
                     }

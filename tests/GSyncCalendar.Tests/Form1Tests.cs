@@ -74,6 +74,15 @@ namespace GSyncCalendar.Tests
             Helper.Call(f1, "pictureBox1_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             Assert.Equal(new[] { "20261210", "20261210" }, new[] { cd.datefrom, cd.dateto });
             Assert.Equal(clsDate.int_3_update, cd.sts);
+            // an event not yet sent stays new, or 送信 would update an eventID that Google does not have
+            cd.sts = clsDate.int_5_new;
+            Helper.Set(f1, "curent_ary2Int", new int[] { Helper.Events(f1).IndexOf(cd), 0, 0, 0, 0 });
+            Helper.Set(f1, "DtmMove3", "20261210");
+            Helper.Set(f1, "DtmMove2", "20261212");
+            Helper.Set(f1, "DtmMove1", "20261212");
+            Helper.Call(f1, "pictureBox1_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.Equal("20261212", cd.datefrom);
+            Assert.Equal(clsDate.int_5_new, cd.sts);
             f1.Dispose();
         }
 
