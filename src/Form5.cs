@@ -458,7 +458,7 @@ namespace GSyncCalendar
                                 }
                             }
                             DateTime t;
-                            if (((idxs[j] == 6) || (idxs[j] == 7)) && cols[j].Length > 0
+                            if (((idxs[j] == 6) || (idxs[j] == 7))
                                 && !DateTime.TryParseExact(cols[j], "HHmm", null, System.Globalization.DateTimeStyles.None, out t))
                             {
                                 MessageBox.Show(i.ToString() + "行目の時間の形式が不正です。");

@@ -87,6 +87,12 @@ namespace GSyncCalendar.Tests
                 Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
                 Assert.Contains("5行目の日付の形式が不正です。", said.ToArray());
                 Assert.Null(Helper.Event(f1, "a"));
+
+                // an empty time would stop threadadd at getDate, in this and every later 送信
+                text.Text = "タイトル\t開始日\t終了日\t開始時間\t終了時間\t終日\r\nf\t20261201\t20261201\t\t\t1\r\n";
+                Helper.Call(f5, "BtnInput_Click", null, EventArgs.Empty);
+                Assert.Contains("1行目の時間の形式が不正です。", said.ToArray());
+                Assert.Null(Helper.Event(f1, "f"));
             }
         }
 
